@@ -1,0 +1,28 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds the labels for one ranking row; rows are cloned from a template and filled by the event
+/// screen.
+/// </summary>
+public class RankingIndex : MonoBehaviour
+{
+	public UILabel	playerName;
+	public UILabel	rank;
+	public UILabel	date;
+	public UILabel	point;
+
+	public UILabel	country;
+	public UISprite countrySprite;
+
+	// Use this for initialization
+	void Start ()
+	{
+		
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+		
+	}
+}
