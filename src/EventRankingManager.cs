@@ -135,7 +135,7 @@ public class EventRankingManager : MonoBehaviour
 		{
 			// Old rows are destroyed and the list cleared before rebuilding, so a reload never
 			// duplicates rows.
-			ObveZa.Basic.GameObject.Destroy(indexList[i].gameObject);
+			Destroy(indexList[i].gameObject);
 		}
 		indexList.Clear();
 		

@@ -643,7 +643,7 @@ public class MainManager : MonoBehaviour {
 
 		var attribute = incentiveFlag.incentive_list[attributeIndex];
 
-		var verCheck = attribute.dispType == (int)ExchangerPluginAndroid.DispType.VerCheck_3;
+		var verCheck = attribute.dispType == (int)IncentiveParamsType.TitleVerCheck;
 
 		////指定回数目でなければ終了
 		if(attribute.intervalVolume > 0) {

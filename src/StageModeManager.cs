@@ -397,7 +397,7 @@ public class StageModeManager : GameManager
 				{
 					SaveStarData(StageNumber,starTotal);
 					//フェイスブックログイン状態ならスコアを送信
-					if(WorldManager.worldMode == WorldManager.Mode.Story && FB.IsLoggedIn)
+					if(WorldManager.worldMode == WorldManager.Mode.Normal && FB.IsLoggedIn)
 					{
 						FacebookManager.PostScore(StageNumber);
 					}
@@ -1494,7 +1494,7 @@ public class StageModeManager : GameManager
 	private void InitCollectionMission()
 	{
 		MainManager mainManager = MainManager.instance;
-		// With no database connected, or outside Story mode, the collection goal is hidden and
+		// With no database connected, or outside Normal mode, the collection goal is hidden and
 		// mst_Collection stays null, so the update and check methods do nothing.
 		if(mainManager.saveData.oRMAccess == null ||
 		   mainManager.saveData.oRMAccess.dbManager == null)
@@ -1502,7 +1502,7 @@ public class StageModeManager : GameManager
 			clear.SetActive(false);
 			return;
 		}
-		if(WorldManager.worldMode != WorldManager.Mode.Story)
+		if(WorldManager.worldMode != WorldManager.Mode.Normal)
 		{
 			clear.SetActive(false);
 			return;
@@ -1749,7 +1749,7 @@ public class StageModeManager : GameManager
 	//履歴ミッションを確認
 	private void CheckHistory()
 	{
-		if(WorldManager.worldMode == WorldManager.Mode.Story)
+		if(WorldManager.worldMode == WorldManager.Mode.Normal)
 		{
 			Mst_Collection mst_Collection = MainManager.instance.saveData.oRMAccessMst.GetCollectionMstStage(WorldManager.GetStageNumber());
 			if(mst_Collection != null)

@@ -280,7 +280,7 @@ namespace ObveZa.MonoBehaviour.More
 	            Debug.Log("urlが設定されていません。");
                 yield break;
         	}
-            WWW www = new WWW(url);
+            UnityEngine.WWW www = new UnityEngine.WWW(url);
 
             // Polls once per frame until the request finishes.
             while (www != null)
@@ -341,7 +341,7 @@ namespace ObveZa.MonoBehaviour.More
                 yield break;
         	}
 
-            WWW www = new WWW(icon);
+            UnityEngine.WWW www = new UnityEngine.WWW(icon);
 
             while (www != null)
             {

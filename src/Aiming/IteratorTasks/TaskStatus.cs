@@ -1,0 +1,10 @@
+namespace Aiming.IteratorTasks
+{
+	public enum TaskStatus
+	{
+		Created,
+		Running,
+		RanToCompletion,
+		Faulted,
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Talk event of a stage.
+/// </summary>
+public class TalkEvent : MonoBehaviour
+{
+}

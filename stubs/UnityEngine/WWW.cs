@@ -1,0 +1,78 @@
+// Stand-in for the engine's UnityEngine.WWW: real HTTP. A request whose host is not this machine goes to the
+// address of the host's setting (the game server stand-in); the code's fixed address is never called.
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+	public class WWW
+	{
+		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+		internal static readonly List<WWW> pending = new List<WWW>();
+		readonly Task task;
+		byte[] body;
+
+		public WWW(string url) : this(url, null)
+		{
+		}
+
+		public WWW(string url, WWWForm form)
+		{
+			this.url = url;
+			Uri uri = new Uri(url);
+			if (!uri.IsLoopback) {
+				uri = new Uri("http://" + Host.ServerAddress + uri.PathAndQuery);
+			}
+			task = Send(uri, form);
+			pending.Add(this);
+		}
+
+		public string url { get; private set; }
+		public string error { get; private set; }
+
+		public bool isDone {
+			get { return task.IsCompleted; }
+		}
+
+		public byte[] bytes {
+			get { return body; }
+		}
+
+		public string text {
+			get { return body == null ? string.Empty : Encoding.UTF8.GetString(body); }
+		}
+
+		public Texture2D texture {
+			get {
+				Texture2D t = new Texture2D();
+				t.bytes = body;
+				return t;
+			}
+		}
+
+		async Task Send(Uri uri, WWWForm form)
+		{
+			try {
+				HttpResponseMessage response = form == null ? await client.GetAsync(uri) : await client.PostAsync(uri, new FormUrlEncodedContent(form.fields));
+				body = await response.Content.ReadAsByteArrayAsync();
+				if (!response.IsSuccessStatusCode) {
+					error = (int)response.StatusCode + " " + response.ReasonPhrase;
+				}
+			} catch (Exception e) {
+				error = e.Message;
+			}
+		}
+
+		// The host waits for the answers of the last frame's requests, so runs are repeatable.
+		internal static void WaitAll()
+		{
+			foreach (WWW www in pending.ToArray()) {
+				www.task.Wait();
+			}
+			pending.Clear();
+		}
+	}
+}

@@ -1,0 +1,20 @@
+// Stand-in for the engine's UnityEngine.WWWForm: the fields of a form POST.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class WWWForm
+	{
+		internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+
+		public void AddField(string fieldName, string value)
+		{
+			fields.Add(new KeyValuePair<string, string>(fieldName, value ?? string.Empty));
+		}
+
+		public void AddField(string fieldName, int value)
+		{
+			AddField(fieldName, value.ToString());
+		}
+	}
+}
