@@ -1,13 +1,19 @@
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
-/// The scene builders: each creates only the objects and settings that its scene's scripts look up.
+/// The scene builders: each creates only the objects and settings that its scene's scripts look up. A method named
+/// Build followed by a scene's name (in any part of this class) is that scene's builder.
 /// </summary>
 public static partial class Scenes {
 
 	public static void Register() {
-		Host.RegisterScene("Start", BuildStart);
-		Host.RegisterScene("Title", BuildTitle);
+		foreach (MethodInfo builder in typeof(Scenes).GetMethods(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public)) {
+			if (builder.Name.StartsWith("Build") && builder.GetParameters().Length == 0) {
+				MethodInfo method = builder;
+				Host.RegisterScene(builder.Name.Substring(5), () => method.Invoke(null, null));
+			}
+		}
 	}
 
 	static void BuildStart() {
