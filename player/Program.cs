@@ -88,6 +88,12 @@ public static class Program {
 				Host.Frame();
 			}
 			break;
+		case "pause":
+		case "resume":
+			// The phone sends the game to the background and back.
+			Host.Broadcast("OnApplicationPause", words[0] == "pause");
+			Host.Frame();
+			break;
 		case "show":
 			Show();
 			break;

@@ -16,6 +16,7 @@ public sealed class TestGame : IDisposable {
 	public readonly string dataPath;
 	public readonly GameServer server;
 	public readonly StringWriter output = new StringWriter();
+	readonly Boot.Settings settings;
 
 	/// <summary>
 	/// answers: a folder under tests/Answers (its files copied in), or null for a service that answers nothing.
@@ -30,7 +31,16 @@ public sealed class TestGame : IDisposable {
 		int port = FreePort();
 		server = GameServer.Start(port, folder);
 		Host.Out = output;
-		Boot.Start(new Boot.Settings { dataPath = dataPath, serverAddress = "127.0.0.1:" + port, deviceId = deviceId, country = country });
+		settings = new Boot.Settings { dataPath = dataPath, serverAddress = "127.0.0.1:" + port, deviceId = deviceId, country = country };
+		Boot.Start(settings);
+	}
+
+	/// <summary>
+	/// Quits as the player's quit command does and starts again on the same data folder, as a new process would.
+	/// </summary>
+	public void Restart() {
+		Program.Run("quit");
+		Boot.Start(settings);
 	}
 
 	/// <summary>
