@@ -26,19 +26,14 @@ namespace Aiming.IteratorTasks
 	}
 
 	/// <summary>
-	/// The same chain, whose Result is the second task's.
+	/// The same chain, which reports the second task's result as its own.
 	/// </summary>
 	public class ContinuationTask<U> : Task<U>
 	{
-		private Task<U> _second;
-
 		public ContinuationTask(Task first, Func<Task<U>> next)
+			: base(report => ContinuationTask.Run(first,
+				() => next().OnComplete(t => { if (t.Error == null) report(t.Result); })))
 		{
-			this.Routine = ContinuationTask.Run(first, () => _second = next());
-		}
-
-		public override U Result {
-			get { return _second == null ? base.Result : _second.Result; }
 		}
 	}
 }
