@@ -712,6 +712,12 @@ public class StageSelectManager : MonoBehaviour
             difficultWorldButton.GetComponent<UISprite>().spriteName = "stage_icon_1";
             difficultWorldButton.GetComponent<BoxCollider>().enabled = true;
         }
+        // In Normal mode the difficult button opens with the stage of difficultUnlockStage.
+        else if (SaveData.instance.data.stageStars.Count + 1 >= difficultUnlockStage)
+        {
+            difficultWorldButton.GetComponent<UISprite>().spriteName = "stage_icon_2";
+            difficultWorldButton.GetComponent<BoxCollider>().enabled = true;
+        }
 
         // 背景スプライト設定
         background.spriteName = WorldManager.GetBackgroundSpriteName();
@@ -1068,6 +1074,8 @@ public class StageSelectManager : MonoBehaviour
     {
         messageWindow.Close();
         bonusWindow.Close();
+        // BonusStageIcon.LoadStage set Bonus mode; a stage icon tapped next is a normal stage again.
+        WorldManager.worldMode = WorldManager.Mode.Normal;
     }
 
     /// <summary>
