@@ -50,6 +50,8 @@ public static class Boot {
 		Host.Build<AndroidCommandManager>("AndroidCommandManager", parent);
 		Host.Build<MyNotificationManager>("MyNotificationManager", parent);
 		Host.Build<ObveZa.Android.Dialog.DialogManager>("DialogManager", parent);
+		Host.Build<ObveZa.Android.Ad.InterstitialAdManager>("InterstitialAdManager", parent);
+		Host.Build<AppExTradeManager>("AppExTradeManager", parent, a => { a.adSpaceIdJp = 1; a.adSpaceIdEn = 2; });
 
 		SimpleSQLManager saveDb = Host.Build<SimpleSQLManager>("SaveDB", parent, m => m.databaseFile = Resource("save"));
 		ORMAccess ormAccess = Host.Build<ORMAccess>("ORMAccess", parent, o => o.dbManager = saveDb);
@@ -69,11 +71,45 @@ public static class Boot {
 		mainManager.saveData = saveData;
 		mainManager.debugFlag = false;
 		mainManager.clearFlag = false;
+		// The editor serializes the ad list with an empty array until the service's answer replaces it.
+		mainManager.adList = new MainManager.AdList { adList = new MainManager.AdList.Ad[0] };
+		BuildInformationDialog(mainManager);
 		Host.Fill(saveData);
 		Host.Fill(mainManager);
 		main.SetActive(true);
 
 		Host.Build<SceneManager2>("SceneManager2", parent, s => s.fadeTime = 0.5f);
+	}
+
+	/// <summary>
+	/// MainManager's information dialog: title, text, and the two buttons that answer it and close it.
+	/// </summary>
+	static void BuildInformationDialog(MainManager mainManager) {
+		MessageWindow dialog = Host.Build<MessageWindow>("InformationDialog", mainManager.transform);
+		dialog.label = Host.Build<UILabel>("Text", dialog.transform);
+		mainManager.informationDialog = dialog;
+		mainManager.informationDialogTitle = Host.Build<UILabel>("Title", dialog.transform);
+		mainManager.informationDialogPositiveObject = Host.Blank("PositiveButton", dialog.transform);
+		mainManager.informationDialogPositiveObject.transform.localPosition = new Vector3(-100, -100, 0);
+		mainManager.informationDialogPositiveLabel = mainManager.informationDialogPositiveObject.AddComponent<UILabel>();
+		mainManager.positiveMessage = Button(mainManager.informationDialogPositiveObject, mainManager.gameObject, "InformationDialogPositive", dialog);
+		mainManager.positiveMessageVerCheck = Button(mainManager.informationDialogPositiveObject, mainManager.gameObject, "InformationDialogPositive", dialog);
+		mainManager.informationDialogNegativeObject = Host.Blank("NegativeButton", dialog.transform);
+		mainManager.informationDialogNegativeObject.transform.localPosition = new Vector3(100, -100, 0);
+		mainManager.informationDialogNegativeLabel = mainManager.informationDialogNegativeObject.AddComponent<UILabel>();
+		Button(mainManager.informationDialogNegativeObject, mainManager.gameObject, "InformationDialogNegative", dialog);
+	}
+
+	/// <summary>
+	/// A button on the object that sends the method to the receiver, then closes the window when one is given.
+	/// </summary>
+	public static TouchMessage Button(GameObject button, GameObject receiver, string method, MessageWindow closes = null) {
+		TouchMessage touch = button.AddComponent<TouchMessage>();
+		touch.sendObjects.Add(new TouchMessage.SendObject { sendObject = receiver, methodName = method });
+		if (closes != null) {
+			touch.sendObjects.Add(new TouchMessage.SendObject { sendObject = closes.gameObject, methodName = "Close" });
+		}
+		return touch;
 	}
 
 	/// <summary>

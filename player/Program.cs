@@ -88,6 +88,16 @@ public static class Program {
 				Host.Frame();
 			}
 			break;
+		case "type":
+			// The phone's keyboard hands the whole text to the input.
+			GameObject input = GameObject.Find(words[1]);
+			if (input == null || input.GetComponent<UIInput>() == null) {
+				Console.WriteLine("no active input " + words[1]);
+			} else {
+				input.GetComponent<UIInput>().text = words.Length > 2 ? string.Join(" ", words, 2, words.Length - 2) : string.Empty;
+				Host.Frame();
+			}
+			break;
 		case "pause":
 		case "resume":
 			// The phone sends the game to the background and back.

@@ -721,6 +721,7 @@ public class MainManager : MonoBehaviour {
 			informationDialogNegativeObject.transform.localPosition = ve;
 		}
 		else {
+			informationDialogPositiveObject.SetActive(true);
 			informationDialogPositiveLabel.text = attribute.textOk;
 		}
 		if(string.IsNullOrEmpty(attribute.textNg) || attribute.textCode == 1) {
@@ -730,6 +731,7 @@ public class MainManager : MonoBehaviour {
 			informationDialogPositiveObject.transform.localPosition = ve;
 		}
 		else {
+			informationDialogNegativeObject.SetActive(true);
 			informationDialogNegativeLabel.text = attribute.textNg;
 		}
 		
