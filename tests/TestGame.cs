@@ -53,6 +53,7 @@ public sealed class TestGame : IDisposable {
 	}
 
 	public string[] Requests() {
+		Host.WaitForAnswers();
 		lock (server.Requests) {
 			return server.Requests.ToArray();
 		}

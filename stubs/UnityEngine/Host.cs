@@ -491,6 +491,12 @@ namespace UnityEngine
 			return value;
 		}
 
+		// Waits for the answers of the requests sent so far, as the next frame would.
+		public static void WaitForAnswers()
+		{
+			WWW.WaitAll();
+		}
+
 		// Input for the next frame.
 		public static void PressKey(KeyCode key)
 		{
