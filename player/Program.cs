@@ -88,6 +88,13 @@ public static class Program {
 				Host.Frame();
 			}
 			break;
+		case "stage":
+			// What the stage select's icon does: the set and the stage, then the Stage scene.
+			WorldManager.worldMode = words.Length > 2 ? (WorldManager.Mode)Enum.Parse(typeof(WorldManager.Mode), words[2]) : WorldManager.Mode.Normal;
+			WorldManager.SetStageNumber(int.Parse(words[1]));
+			SceneManager2.instance.Load("Stage");
+			Host.Frame();
+			break;
 		case "pause":
 		case "resume":
 			// The phone sends the game to the background and back.

@@ -12,8 +12,9 @@ using System.Collections.Generic;
 /// (x * 100, y * 100) and a release at a side neighbour's point swap the two blocks; a point
 /// counts for the nearest block within 50 of it.
 /// A swap that lines up three or more of a colour is judged at once: the judge timing methods are
-/// sent, the lines are released and refilled with random colours, again while new lines form,
-/// and then the combo finish methods are sent. Any other swap is put back. After hintTime seconds
+/// sent; then, one step a frame as the tweens would take, the lines are released and refilled
+/// with random colours, again while new lines form, and the frame after the last step the combo
+/// finish methods are sent. Input waits for the chain. Any other swap is put back. After hintTime seconds
 /// without a touch, hintBlockA and hintBlockB are the first swap that lines up three, and hintMark
 /// sits on hintBlockA.
 /// </summary>
@@ -123,6 +124,8 @@ public class BlockManager : MonoBehaviour
 	private float hintTimer;
 
 	private Block pressBlock;
+	//連鎖中
+	private bool chainFlag;
 
 	public void Init()
 	{
@@ -151,6 +154,7 @@ public class BlockManager : MonoBehaviour
 		}
 		releaseTotal = comboCount = 0;
 		pressBlock = null;
+		chainFlag = false;
 
 		// Init runs again on the same board (GameManager calls it from OnEnable and Start).
 		if(blocks != null)
@@ -188,6 +192,11 @@ public class BlockManager : MonoBehaviour
 			pressBlock = null;
 			return;
 		}
+		if(chainFlag)
+		{
+			Chain();
+			return;
+		}
 		UpdateHint();
 
 		if(Input.GetMouseButtonDown(0))
@@ -218,12 +227,7 @@ public class BlockManager : MonoBehaviour
 	{
 		ClearHint();
 		block.releaseFlag = true;
-		do
-		{
-			Release();
-		}
-		while(CheckLines(true));
-		ComboFinish();
+		chainFlag = true;
 	}
 
 	private Block CreateBlock(int x, int y)
@@ -311,11 +315,22 @@ public class BlockManager : MonoBehaviour
 		{
 			judgeTimingCallMethodList[ii].Send();
 		}
-		do
+		chainFlag = true;
+	}
+
+	//連鎖を一段進める。消すものがなければ連鎖終了
+	private void Chain()
+	{
+		CheckLines(true);
+		foreach(Block block in blocks)
 		{
-			Release();
+			if(block.releaseFlag)
+			{
+				Release();
+				return;
+			}
 		}
-		while(CheckLines(true));
+		chainFlag = false;
 		ComboFinish();
 	}
 
