@@ -15,6 +15,9 @@ public static partial class Scenes {
 		Host.Build<BlockEffectManager>("BlockEffectManager", null, b => b.blockManager = blockManager);
 
 		GameObject ui = Host.Blank("UI");
+		// The tutorial's object comes before the manager's: its Start runs first, and the manager's Start starts it.
+		GameObject tutorialObject = Host.Blank("Tutorial");
+		tutorialObject.SetActive(false);
 		Score score = Host.Build<Score>("Score", ui.transform);
 		ResultWindow resultWindow = Host.Build<ResultWindow>("ResultWindow", ui.transform, r => {
 			r.score = score;
@@ -42,11 +45,11 @@ public static partial class Scenes {
 			m.blockManager = blockManager;
 			m.resultWindow = resultWindow;
 			m.score = score;
-			m.tutorial = Host.Build<Tutorial>("Tutorial", m.transform, t => {
-				t.stageModeManager = m;
-				t.blockManager = blockManager;
-				t.messageWindow = Host.Build<MessageWindow>("TutorialWindow", t.transform, w => w.label = Label("Text", w.transform));
-			});
+			m.tutorial = tutorialObject.AddComponent<Tutorial>();
+			m.tutorial.stageModeManager = m;
+			m.tutorial.blockManager = blockManager;
+			m.tutorial.messageWindow = Host.Build<MessageWindow>("TutorialWindow", tutorialObject.transform, w => w.label = Label("Text", w.transform));
+			Host.Fill(m.tutorial);
 			m.collectionGetWindow = collectionGetWindow;
 			collectionGetWindow.transform.parent = m.transform;
 			m.menuWindow = Host.Build<Window>("MenuWindow", m.transform, w => w.openCloseTime = 0.3f);
@@ -134,6 +137,8 @@ public static partial class Scenes {
 			m.clearLabelobj = Label("ClearLabel", m.clear.transform, "CLEAR").gameObject;
 			m.clearLabelobj.SetActive(false);
 		});
+
+		tutorialObject.SetActive(true);
 
 		// The board's calls: a judged swap costs a move, the chain's end checks the goals and the moves.
 		blockManager.judgeTimingCallMethodList.Add(new CallMethod(manager.gameObject, "RestTouchDecrement"));

@@ -31,5 +31,10 @@ public class Block : MonoBehaviour
 	public void TypeChangeTweenStart(BlockManager.BlockType type)
 	{
 		this.type = type;
+		++blockManager.typeCreateCounts[(int)type];
+		if(type == BlockManager.BlockType.RainbowMaster)
+		{
+			sprite.spriteName = blockManager.spriteNameSameColorRelease;
+		}
 	}
 }

@@ -12,9 +12,9 @@ using System.Collections.Generic;
 /// (x * 100, y * 100) and a release at a side neighbour's point swap the two blocks; a point
 /// counts for the nearest block within 50 of it.
 /// A swap that lines up three or more of a colour is judged at once: the judge timing methods are
-/// sent; then, one step a frame as the tweens would take, the lines are released and refilled
-/// with random colours, again while new lines form, and the frame after the last step the combo
-/// finish methods are sent. Input waits for the chain. Any other swap is put back. After hintTime seconds
+/// sent and the lines are released and refilled with random colours; then, one step a frame as
+/// the tweens would take, new lines are released while they form, and the frame after the last
+/// step the combo finish methods are sent. Input waits for the chain. Any other swap is put back. After hintTime seconds
 /// without a touch, hintBlockA and hintBlockB are the first swap that lines up three, and hintMark
 /// sits on hintBlockA.
 /// </summary>
@@ -227,6 +227,7 @@ public class BlockManager : MonoBehaviour
 	{
 		ClearHint();
 		block.releaseFlag = true;
+		Release();
 		chainFlag = true;
 	}
 
@@ -315,6 +316,7 @@ public class BlockManager : MonoBehaviour
 		{
 			judgeTimingCallMethodList[ii].Send();
 		}
+		Release();
 		chainFlag = true;
 	}
 
