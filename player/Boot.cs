@@ -50,6 +50,23 @@ public static class Boot {
 		Host.Build<AndroidCommandManager>("AndroidCommandManager", parent);
 		Host.Build<MyNotificationManager>("MyNotificationManager", parent);
 		Host.Build<ObveZa.Android.Dialog.DialogManager>("DialogManager", parent);
+		// The menu key's dialog answers its own object; the ad plug-ins' codes are the scene's, not in the files.
+		Host.Build<AndroidMenuButton>("AndroidMenuButton", parent, m => {
+			m.positiveGameObject = m.neutralGameObject = m.negativeGameObject = m.gameObject;
+			m.positiveMethod = "Positive";
+			m.neutralMethod = "Neutral";
+			m.negativeMethod = "Negative";
+		});
+		Host.Build<AppExitDialog>("AppExitDialog", parent, d => d.id = "exit-dialog");
+		Host.Build<NendAppExitDialog>("NendAppExitDialog", parent);
+		Host.Build<ExchangerPluginAndroid>("ExchangerPluginAndroid", parent);
+		Host.Build<MetapsManager>("MetapsManager", parent, m => m.applicationCode = "metaps-code");
+		Host.Build<AppExTradeManager>("AppExTradeManager", parent, m => {
+			m.appId = 1;
+			m.securityCode = "security-code";
+			m.adSpaceIdJp = 10;
+			m.adSpaceIdEn = 20;
+		});
 
 		SimpleSQLManager saveDb = Host.Build<SimpleSQLManager>("SaveDB", parent, m => m.databaseFile = Resource("save"));
 		ORMAccess ormAccess = Host.Build<ORMAccess>("ORMAccess", parent, o => o.dbManager = saveDb);

@@ -71,6 +71,13 @@ public static class Program {
 			Host.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
 			Host.Frames(2);
 			break;
+		case "dialog":
+			// A tap on a button of the phone's dialog.
+			if (!Device.Choose(words[1])) {
+				Console.WriteLine("no " + words[1] + " button shows");
+			}
+			Host.Frame();
+			break;
 		case "click":
 			Vector3 from = new Vector3(float.Parse(words[1]), float.Parse(words[2]), 0);
 			Vector3 to = words.Length >= 5 ? new Vector3(float.Parse(words[3]), float.Parse(words[4]), 0) : from;
@@ -108,7 +115,7 @@ public static class Program {
 	}
 
 	/// <summary>
-	/// The loaded scene, and the text of the active labels and sprites.
+	/// The loaded scene, the text of the active labels and sprites, and the shown textures.
 	/// </summary>
 	public static void Show() {
 		Console.WriteLine("scene " + Application.loadedLevelName);
@@ -123,6 +130,11 @@ public static class Program {
 			UISprite sprite = go.GetComponent<UISprite>();
 			if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) {
 				Console.WriteLine("  sprite " + Path(go.transform) + ": " + sprite.spriteName);
+			}
+			Renderer renderer = go.GetComponent<Renderer>();
+			if (renderer != null && renderer.material != null && renderer.material.mainTexture != null) {
+				Texture2D loaded = renderer.material.mainTexture as Texture2D;
+				Console.WriteLine("  texture " + Path(go.transform) + ": " + (loaded != null ? loaded.bytes.Length + " bytes" : renderer.material.mainTexture.name));
 			}
 		}
 	}

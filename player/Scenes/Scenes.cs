@@ -24,5 +24,9 @@ public static partial class Scenes {
 		Host.Build<TitleManager>("TitleManager");
 		Host.Build<TouchMessage>("StartButton", null, t => t.nextSceneName = "ModeSelect");
 		Host.Build<UILabel>("StartLabel", null, l => l.text = "START");
+		Host.Build<ObveZa.MonoBehaviour.More.IconManager>("MoreIcon", null, m => {
+			m.gameObject.AddComponent<MeshRenderer>().material = new Material();
+			m.defaultIcon = new Texture { name = "defaultIcon" };
+		});
 	}
 }

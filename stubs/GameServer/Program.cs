@@ -1,4 +1,5 @@
-// Stand-in for the game's web service: answers each POST to /jewels11web/rest/<path> with <data folder>/<path>.json.
+// Stand-in for the game's web service: answers each POST to /jewels11web/rest/<path> with <data folder>/<path>.json,
+// and each GET of <path> with <data folder>/<path>.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -73,6 +74,9 @@ public class GameServer {
 		if (request.HttpMethod == "POST" && path.StartsWith(Root)) {
 			path = path.Substring(Root.Length);
 			file = Path.Combine(folder, path + ".json");
+		} else if (request.HttpMethod == "GET") {
+			// A file of the game's other hosts (the more-app link and icon) lies at its own path.
+			file = Path.Combine(folder, path.TrimStart('/'));
 		}
 		string line = request.HttpMethod + " " + path;
 		if (body.Length > 0) {

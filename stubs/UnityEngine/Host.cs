@@ -365,8 +365,14 @@ namespace UnityEngine
 					} else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) {
 						f.SetValue(c, Activator.CreateInstance(ft));
 					} else if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && ft.GetConstructor(Type.EmptyTypes) != null) {
-						// The engine's serializer makes an instance of each serializable class field.
-						f.SetValue(c, Activator.CreateInstance(ft));
+						// The engine's serializer makes an instance of each serializable class field, its arrays empty.
+						object value = Activator.CreateInstance(ft);
+						foreach (FieldInfo g in ft.GetFields(BindingFlags.Instance | BindingFlags.Public)) {
+							if (g.FieldType.IsArray && g.FieldType.GetArrayRank() == 1 && g.GetValue(value) == null) {
+								g.SetValue(value, Array.CreateInstance(g.FieldType.GetElementType(), 0));
+							}
+						}
+						f.SetValue(c, value);
 					}
 				}
 			}

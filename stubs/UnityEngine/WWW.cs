@@ -33,8 +33,12 @@ namespace UnityEngine
 		public string url { get; private set; }
 		public string error { get; private set; }
 
+		// Done from the frame after the request, once the host has waited for the answer: never within the frame that
+		// made it, as on the engine.
+		bool answered;
+
 		public bool isDone {
-			get { return task.IsCompleted; }
+			get { return answered; }
 		}
 
 		public byte[] bytes {
@@ -71,6 +75,7 @@ namespace UnityEngine
 		{
 			foreach (WWW www in pending.ToArray()) {
 				www.task.Wait();
+				www.answered = true;
 			}
 			pending.Clear();
 		}

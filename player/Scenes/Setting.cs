@@ -1,0 +1,34 @@
+using UnityEngine;
+
+/// <summary>
+/// The settings window, for the builders of the scenes that show it (ModeSelect, StageSelect000).
+/// </summary>
+public static partial class Scenes {
+
+	/// <summary>
+	/// The Setting script and its window (hidden at first): the sound and notification checks and labels, and the
+	/// buttons that open the window, turn each flag, open the privacy page and close it.
+	/// </summary>
+	public static Setting AddSetting(Transform parent) {
+		MessageWindow window = Host.Build<MessageWindow>("SettingWindow", parent);
+		Transform w = window.transform;
+		Setting setting = Host.Build<Setting>("Setting", parent, s => {
+			s.window = window;
+			s.SoundCheckSprite = Host.Build<UISprite>("SoundCheck", w, c => c.spriteName = "check");
+			s.NotificationCheckSprite = Host.Build<UISprite>("NotificationCheck", w, c => c.spriteName = "check");
+			s.soundLabel = Host.Build<UISprite>("SoundLabel", w);
+			s.notificationLabel = Host.Build<UISprite>("NotificationLabel", w);
+		});
+		SettingButton("SettingButton", parent, setting, "Open");
+		SettingButton("SoundButton", w, setting, "ToggleMute");
+		SettingButton("NotificationButton", w, setting, "ToggleNotification");
+		SettingButton("PolicyButton", w, setting, "OpenPlivacyPolicy");
+		SettingButton("CloseButton", w, setting, "Close");
+		return setting;
+	}
+
+	static void SettingButton(string name, Transform parent, Setting setting, string method) {
+		TouchMessage.SendObject send = new TouchMessage.SendObject { sendObject = setting.gameObject, methodName = method };
+		Host.Build<TouchMessage>(name, parent, t => t.sendObjects.Add(send));
+	}
+}
