@@ -30,7 +30,8 @@ public class EventTests {
 		EventWindow w = Scenes.BuildEventWindow(null, Host.Blank("StageSelect"));
 		game.Until(() => game.Requests().Length > asked + (currentEvent.Contains("eventId") ? 1 : 0));
 		Host.Frames(2);
-		Host.Tap(w.eventWorldButtonSprite.gameObject);
+		// What the world button's tap asks; a locked button has no collider, so the test asks it itself.
+		w.gameObject.SendMessage("OpenEventWindow");
 		game.Until(() => w.eventWindow.openFlag);
 		return w;
 	}

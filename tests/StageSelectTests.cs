@@ -80,7 +80,7 @@ public class StageSelectTests {
 			game.Until(() => WorldManager.worldMode == WorldManager.Mode.Difficult && Active("Stages/001"));
 			Assert.Equal("stage_icon_1", Sprite("DifficultWorldButton"));
 			Assert.False(Active("Stages/002/num1"));
-			Tap("MondayButton");
+			Host.Tap(((EventWindow)UnityEngine.Object.FindObjectOfType(typeof(EventWindow))).mondayButton);
 			game.Until(() => WorldManager.worldMode == WorldManager.Mode.Monday && Active("Stages/001"));
 		}
 	}

@@ -9,7 +9,7 @@ public static partial class Scenes {
 
 	public static void Register() {
 		foreach (MethodInfo builder in typeof(Scenes).GetMethods(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public)) {
-			if (builder.Name.StartsWith("Build") && builder.GetParameters().Length == 0) {
+			if (builder.Name.StartsWith("Build") && builder.GetParameters().Length == 0 && builder.ReturnType == typeof(void)) {
 				MethodInfo method = builder;
 				Host.RegisterScene(builder.Name.Substring(5), () => method.Invoke(null, null));
 			}

@@ -57,12 +57,10 @@ public static partial class Scenes {
 			m.difficultWorldButton = WorldButton("DifficultWorldButton", t, go, "SetDifficultWorld").gameObject;
 			m.difficultWorldButton.AddComponent<UISprite>().spriteName = "frame_6_lock";
 			m.difficultWorldButton.AddComponent<BoxCollider>().enabled = false;
-			Transform events = Host.Blank("EventWorlds", t).transform;
-			string[] eventWorlds = { "SaturdaySunday", "Monday", "Tuesday", "Wednesday", "Thursday", "Friday" };
-			foreach (string day in eventWorlds) {
-				WorldButton(day + "Button", events, go, "Set" + (day == "SaturdaySunday" ? "Sunday" : day) + "World");
-			}
-			WorldButton("EventButton", events, go, "SetEvent1World");
+			// The event window with the weekday and event worlds, the gift box and the settings.
+			BuildEventWindow(t, go);
+			BuildGiftWindow(t);
+			AddSetting(t);
 
 			// The ready window of a stage: the items, the heart spent on Play, the play lock.
 			m.readyWindow = Host.Build<MessageWindow>("ReadyWindow", t);

@@ -513,10 +513,13 @@ namespace UnityEngine
 			Input.Mouse(position, false);
 		}
 
-		// A tap: NGUI's camera sends OnClick to the tapped object.
+		// A tap: NGUI's camera sends OnClick to the tapped object, unless its collider is off.
 		public static void Tap(GameObject go)
 		{
-			go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+			Collider collider = go.GetComponent<Collider>();
+			if (collider == null || collider.enabled) {
+				go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+			}
 		}
 	}
 }
