@@ -20,11 +20,11 @@ public class StageTests {
 		return m;
 	}
 
-	// The first swap that lines up a colour still wanted by no goal (any colour when none does), then the chain.
-	static void Swap(StageModeManager m, bool spareGoals = false) {
+	// The first swap that lines up a colour still wanted by a goal (any colour when none does), then the chain.
+	static void Swap(StageModeManager m, bool forGoals = false) {
 		BlockManager b = m.blockManager;
 		List<int> goals = new List<int>();
-		for (int i = 0; spareGoals && i < m.colorRestTotals.Count; i++) {
+		for (int i = 0; forGoals && i < m.colorRestTotals.Count; i++) {
 			if (m.colorRestTotals[i] > b.colorReleaseCounts[i]) {
 				goals.Add(i);
 			}
@@ -48,7 +48,7 @@ public class StageTests {
 		}
 	}
 
-	static bool Lines(BlockManager b, int x1, int y1, int x2, int y2, List<int> spare) {
+	static bool Lines(BlockManager b, int x1, int y1, int x2, int y2, List<int> wanted) {
 		int[,] c = new int[b.blockTotalY, b.blockTotalX];
 		foreach (Block block in b.blocks) {
 			c[block.y, block.x] = block.type == BlockManager.BlockType.Master ? block.blockColor : -1 - block.x - block.y * 100;
@@ -60,7 +60,7 @@ public class StageTests {
 			for (int x = 0; x < b.blockTotalX; x++) {
 				bool line = (x + 2 < b.blockTotalX && c[y, x] == c[y, x + 1] && c[y, x] == c[y, x + 2]) ||
 					(y + 2 < b.blockTotalY && c[y, x] == c[y + 1, x] && c[y, x] == c[y + 2, x]);
-				if (line && !spare.Contains(c[y, x])) {
+				if (line && (wanted.Count == 0 || wanted.Contains(c[y, x]))) {
 					return true;
 				}
 			}
@@ -75,13 +75,13 @@ public class StageTests {
 		Assert.True(condition());
 	}
 
-	// Plays until the stage is over; pinned moves are set again before each swap.
-	static void Finish(StageModeManager m, int pinnedMoves = 0, bool spareGoals = false) {
+	// Plays for the goals until the stage is over; pinned moves are set again before each swap.
+	static void Finish(StageModeManager m, int pinnedMoves = 0) {
 		for (int i = 0; i < 60 && !m.resultFlag; i++) {
 			if (pinnedMoves > 0) {
 				m.restTouch = pinnedMoves + 1;
 			}
-			Swap(m, spareGoals);
+			Swap(m, true);
 		}
 		Assert.True(m.resultFlag);
 	}
@@ -208,7 +208,9 @@ public class StageTests {
 	public void OutOfMovesTheContinueWindowOpensThenTheGameOver() {
 		using (TestGame game = new TestGame()) {
 			StageModeManager m = Play(game, 4, WorldManager.Mode.Difficult);
-			Finish(m, 0, true);
+			// The last move is taken.
+			m.restTouch = 1;
+			Swap(m);
 			Assert.True(m.continueWindow.openFlag);
 			Assert.True(m.blockManager.stopFlag);
 
@@ -219,7 +221,8 @@ public class StageTests {
 			Assert.Contains("item_category=3&item_id=1&coin_type=2004", Request(game, "insertUserItems"));
 
 			// Without a ticket the buy window opens; declined, the game is over.
-			Finish(m, 0, true);
+			m.restTouch = 1;
+			Swap(m);
 			Tap("ContinueButton");
 			Assert.Equal("continue", GameObject.Find("BuyWindow/BuyButton/itemSprite").GetComponent<UISprite>().spriteName);
 			Tap("BuyCloseButton");
@@ -276,7 +279,7 @@ public class StageTests {
 	public void ABonusStageGivesAPresentFromItsWeights() {
 		using (TestGame game = new TestGame()) {
 			StageModeManager m = Play(game, 2, WorldManager.Mode.Bonus);
-			Finish(m);
+			Finish(m, 10);
 			Until(() => m.bonusWindow.endButton.activeSelf);
 			Host.Frame();
 			string record = Request(game, "action_category=10");
