@@ -986,7 +986,7 @@ public class StageModeManager : GameManager
 			//履歴保存
 			JsonOperation jObject = JsonManager.Create("http://203.0.113.10:8080/jewels11web/rest/history/insertUserItems"
 				,"device_id",Global.deviceId
-				,"item_category",((int)UserItems.ItemType.ContinueTicket).ToString()
+				,"item_category",((int)BuyDiamondWindow.Category.ContinueTicket).ToString()
 				,"item_id",1.ToString()
 				,"coin_type",WorldManager.GetStageNumberAsServer().ToString()
 				,"coin_usage","0"
@@ -1176,7 +1176,7 @@ public class StageModeManager : GameManager
 			//履歴保存
 			JsonOperation jObject = JsonManager.Create("http://203.0.113.10:8080/jewels11web/rest/history/insertUserItems"
 				,"device_id",Global.deviceId
-				,"item_category",((int)UserItems.ItemType.Hammer).ToString()
+				,"item_category",((int)BuyDiamondWindow.Category.Hammer).ToString()
 				,"item_id",1.ToString()
 				,"coin_type",WorldManager.GetStageNumberAsServer().ToString()
 				,"coin_usage","0"
@@ -1336,7 +1336,7 @@ public class StageModeManager : GameManager
 			//履歴保存
 			JsonOperation jObject = JsonManager.Create("http://203.0.113.10:8080/jewels11web/rest/history/insertUserItems"
 				,"device_id",Global.deviceId
-				,"item_category",((int)UserItems.ItemType.Rainbow).ToString()
+				,"item_category",((int)BuyDiamondWindow.Category.Rainbow).ToString()
 				,"item_id",1.ToString()
 				,"coin_type",WorldManager.GetStageNumberAsServer().ToString()
 				,"coin_usage","0"
@@ -1482,7 +1482,7 @@ public class StageModeManager : GameManager
 		SaveData.instance.data.diamondPoint ++;
 
 		//履歴追加
-		BuyDiamondWindow.SendUserItemsData((int)UserItems.ItemType.CoinPure,((int)UserItems.CoinUsage.Get),
+		BuyDiamondWindow.SendUserItemsData((int)BuyDiamondWindow.Category.Coin,((int)BuyDiamondWindow.ItemId.Get),
 		                                   WorldManager.GetStageNumberAsServer(),1,
 		                                   SaveData.instance.data.diamondPoint - 1,
 		                                   SaveData.instance.data.diamondPoint,
