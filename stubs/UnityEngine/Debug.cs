@@ -10,11 +10,6 @@ namespace UnityEngine
 			Host.Out.WriteLine(message);
 		}
 
-		public static void LogWarning(object message)
-		{
-			Host.Out.WriteLine("Warning: " + message);
-		}
-
 		public static void LogError(object message)
 		{
 			Host.Out.WriteLine("Error: " + message);

@@ -3,15 +3,12 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None,
 		Escape,
-		Menu,
-		Return
+		Menu
 	}
 
 	public enum RuntimePlatform
 	{
-		WindowsEditor,
 		Android,
 		LinuxPlayer
 	}
@@ -25,7 +22,6 @@ namespace UnityEngine
 	public static class SleepTimeout
 	{
 		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 }
 

@@ -21,15 +21,5 @@ namespace UnityEngine
 			}
 			return coroutine;
 		}
-
-		public void StopAllCoroutines()
-		{
-			coroutines.Clear();
-		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
-		}
 	}
 }

@@ -4,7 +4,6 @@ namespace UnityEngine
 	public static class Screen
 	{
 		public static int width = 640;
-		public static int height = 960;
 		public static int sleepTimeout;
 	}
 }

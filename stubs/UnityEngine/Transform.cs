@@ -72,11 +72,6 @@ namespace UnityEngine
 			return t;
 		}
 
-		public Transform Find(string path)
-		{
-			return FindChild(path);
-		}
-
 		public IEnumerator GetEnumerator()
 		{
 			return new List<Transform>(children).GetEnumerator();

@@ -21,7 +21,6 @@ namespace UnityEngine
 
 		public WWW(string url, WWWForm form)
 		{
-			this.url = url;
 			Uri uri = new Uri(url);
 			if (!uri.IsLoopback) {
 				uri = new Uri("http://" + Host.ServerAddress + uri.PathAndQuery);
@@ -30,7 +29,6 @@ namespace UnityEngine
 			pending.Add(this);
 		}
 
-		public string url { get; private set; }
 		public string error { get; private set; }
 
 		// Done from the frame after the request, once the host has waited for the answer: never within the frame that
@@ -39,10 +37,6 @@ namespace UnityEngine
 
 		public bool isDone {
 			get { return answered; }
-		}
-
-		public byte[] bytes {
-			get { return body; }
 		}
 
 		public string text {
