@@ -18,10 +18,6 @@ public class RankingManager : MonoBehaviour
 		[Serializable]
 		public class Rank
 		{
-			public int score;
-			public string name;
-			public string countryCode;
-			public string insertTime;
 		}
 	}
 
