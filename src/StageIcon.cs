@@ -20,19 +20,10 @@ public class StageIcon : MonoBehaviour
 	public Renderer facebookIcon;
 	private bool clearFlag = false;
 
-	// Use this for initialization
-	void Start()
-	{
-	}
-
 	public void Init()
 	{
 		InitStageIndex();
 		InitLock();
-	}
-
-	void Update()
-	{
 	}
 
 	private void LoadStage()
@@ -58,18 +49,9 @@ public class StageIcon : MonoBehaviour
 			return;
 		}
 
-		if (stageIndex < 10)
-		{
-			num3.gameObject.SetActive(false);
-			num2.gameObject.SetActive(false);
-			num1.transform.localPosition = new Vector3(0f, num1.transform.localPosition.y, num1.transform.localPosition.z);
-		}
-		else if (stageIndex < 100)
-		{
-			num3.gameObject.SetActive(false);
-			num2.transform.localPosition = new Vector3(-12f, num1.transform.localPosition.y, num1.transform.localPosition.z);
-			num1.transform.localPosition = new Vector3(12f, num1.transform.localPosition.y, num1.transform.localPosition.z);
-		}
+		// Leading zeros are not shown.
+		num3.gameObject.SetActive(stageIndex >= 100);
+		num2.gameObject.SetActive(stageIndex >= 10);
 
 		num3.spriteName = "num_" + (((stageIndex / 100) % 10));
 		num2.spriteName = "num_" + (((stageIndex / 10) % 10));
@@ -96,37 +78,20 @@ public class StageIcon : MonoBehaviour
 		friendframe.gameObject.SetActive(false);
 		facebookIcon.gameObject.SetActive(false);
 
+		lockIcon.SetActive(!unlockFlag);
 		if (unlockFlag)
 		{
-			if (lockIcon.activeSelf)
-			{
-				lockIcon.SetActive(false);
-			}
 			if (WorldManager.worldMode == WorldManager.Mode.Difficult)
 			{
-				if (clearFlag)
-				{
-					sprite.spriteName = "frame_6_6";
-				}
-				else
-				{
-					sprite.spriteName = "frame_6_5";
-				}
+				sprite.spriteName = clearFlag ? "frame_6_6" : "frame_6_5";
 			}
-			TouchMessage touchMessage = GetComponent<TouchMessage>();
-			if (touchMessage.sendObjects.Count <= 0)
-			{
-				touchMessage.sendObjects.Add(new TouchMessage.SendObject());
-			}
-			touchMessage.sendObjects[0].sendObject = gameObject;
-			touchMessage.sendObjects[0].methodName = "LoadStage";
+			TouchMessage.SendObject sendObject = new TouchMessage.SendObject();
+			sendObject.sendObject = gameObject;
+			sendObject.methodName = "LoadStage";
+			GetComponent<TouchMessage>().sendObjects = new List<TouchMessage.SendObject> { sendObject };
 		}
 		else
 		{
-			if (!lockIcon.activeSelf)
-			{
-				lockIcon.SetActive(true);
-			}
 			sprite.color = new Color(0f, 0f, 0f, 1f);
 			num1.gameObject.SetActive(false);
 			num2.gameObject.SetActive(false);
