@@ -1,3 +1,4 @@
+// Stand-in for the phone's side of the Java plug-ins: the device values, the native dialog, and every other call recorded.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

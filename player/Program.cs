@@ -40,6 +40,8 @@ public static class Program {
 				break;
 			}
 		}
+		// However the run ends, the game quits as on the phone.
+		Host.Quit();
 		if (server != null) {
 			server.Stop();
 		}
@@ -122,7 +124,7 @@ public static class Program {
 			Show();
 			break;
 		case "quit":
-			Host.Broadcast("OnApplicationQuit");
+			Host.Quit();
 			return false;
 		default:
 			Console.WriteLine("unknown command " + words[0]);

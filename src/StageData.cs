@@ -31,7 +31,7 @@ public static class StageData
 
 	public static int worldNumber = -1;
 	public static int stageNumber;
-	public static int stageTotal = 120;
+	public static int stageTotal = 250;
 
 	private static readonly string[] rows = new string[]
 	{

@@ -95,9 +95,12 @@ public class DeviceTests {
 			Assert.Null(Device.Dialog);
 			Host.Frames(10);
 			Press(KeyCode.Menu);
+			SaveData.instance.data.chancePoint = 2;
 			Assert.True(Device.Choose("positive"));
 			Host.Frame();
 			Assert.True(Host.QuitRequested);
+			// Quitting saves.
+			Assert.Equal(2, SaveData.instance.oRMAccess.GetDataInt((int)SaveData.tbl_data_int_index.chancePoint).Data);
 		}
 		Host.Platform = RuntimePlatform.LinuxPlayer;
 		try {

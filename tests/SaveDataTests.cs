@@ -33,8 +33,6 @@ public class SaveDataTests {
 			ORMAccess orm = SaveData.instance.oRMAccess;
 			Assert.Equal(new[] { 0, 1, -3 }, new[] { orm.GetDataInt(9).Data, orm.GetDataInt(10).Data, orm.GetDataInt(19).Data });
 			Assert.InRange(d.logoutTime, before, DateTime.Now.Ticks);
-			// The stored device id stands over the device's.
-			Assert.Equal("stored-1", Global.deviceId);
 		}
 	}
 

@@ -60,19 +60,23 @@ public class StageSelectTests {
 	[Fact]
 	public void WorldButtonsRebuildTheIconsOfTheChosenSet() {
 		using (TestGame game = Open(100, 1)) {
-			// A hundred stages start on world 1, which holds the last 20; 101 is open after a starred 100.
+			// A hundred stages start on world 1, which holds the next hundred; 101 is open after a starred 100.
 			Assert.Equal(1, StageData.worldNumber);
 			Assert.Equal("num_1", Sprite("Stages/101/num1"));
-			Assert.True(Active("Stages/120"));
-			Assert.False(Active("Stages/121") || Active("Stages/100"));
+			Assert.True(Active("Stages/200"));
+			Assert.False(Active("Stages/201") || Active("Stages/100"));
 			Assert.False(Active("NextWorldButton"));
 			Tap("PrevWorldButton");
 			game.Until(() => Active("Stages/001"));
 			// World 0: each icon opens after a starred stage and shows its stars.
 			Assert.True(Active("Stages/001/Star1") && !Active("Stages/001/Star2"));
 			Assert.True(Active("Stages/100/num1"));
+			// Once the fade is over, a second tap before the scene is built again finds the buttons' colliders gone.
+			game.Until(() => SceneManager2.instance.fadeSprite.alpha <= 0f);
+			Tap("NextWorldButton");
 			Tap("NextWorldButton");
 			game.Until(() => Active("Stages/101"));
+			Assert.Equal(1, StageData.worldNumber);
 			Tap("PrevWorldButton");
 			game.Until(() => Active("Stages/001"));
 
@@ -177,9 +181,14 @@ public class StageSelectTests {
 			Assert.True(SaveData.instance.data.playLockTimer > 47 * 3600f);
 			Tap("Stages/051");
 			Assert.True(Active("ReadyWindow/PlayLock"));
-			Tap("PlayLock");
+			// The lock lies over Play: a tap there opens the lock's window, and no stage starts.
+			int lives = SaveData.instance.data.chancePoint;
+			Tap("ReadyWindow/Play");
 			Assert.Contains("47:59:", Label("PlayLockWindow/label"));
 			Assert.Contains("100/120", Label("PlayLockWindow/label"));
+			Host.Frames(60);
+			Assert.Equal(lives, SaveData.instance.data.chancePoint);
+			Assert.Equal("StageSelect000", Application.loadedLevelName);
 
 			// A coin opens it at once.
 			Tap("UnlockButton");

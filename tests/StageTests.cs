@@ -134,17 +134,17 @@ public class StageTests {
 			Assert.Equal("x5", icons[1].transform.FindChild("Label").GetComponent<UILabel>().text);
 			int lives = SaveData.instance.data.chancePoint;
 
-			Finish(m);
-			int stars = m.restTouch >= 8 ? 3 : m.restTouch >= 3 ? 2 : 1;
-			Assert.Equal(new List<int> { stars }, SaveData.instance.data.stageStars);
+			// Eight moves left give three stars.
+			Finish(m, 8);
+			Assert.Equal(new List<int> { 3 }, SaveData.instance.data.stageStars);
 			Assert.Equal(lives + 1, SaveData.instance.data.chancePoint);
 			Assert.Equal(2, StageData.stageNumber);
 			Assert.True(StageModeManager.firstClearFlag);
 			// The piece of stage 1 (no condition) is won: its window, then the result with its stars.
 			Until(() => !m.collectionGetWindow.gameObject.activeSelf);
 			Assert.NotNull(SaveData.instance.oRMAccess.GetCollectionTypeNo(1, 1));
-			Until(() => Host.Objects.Count(o => o.name.StartsWith("star_") && o.activeSelf) == stars);
-			Assert.Contains("action_state01=1&action_state02=" + stars, Request(game, "action_category=7"));
+			Until(() => Host.Objects.Count(o => o.name.StartsWith("star_") && o.activeSelf) == 3);
+			Assert.Contains("action_state01=1&action_state02=3", Request(game, "action_category=7"));
 			// The tutorial's finish record.
 			Assert.NotNull(Request(game, "device_id=device-1&action_category=1"));
 
@@ -357,26 +357,20 @@ public class StageTests {
 			Swap(m);
 			Host.Frame();
 			Assert.Equal("x" + System.Math.Max(0, 10 - m.blockManager.colorReleaseCounts[0]), m.collectionBlockALabel.text);
-			Finish(m);
-			bool met = m.blockManager.colorReleaseCounts[0] >= 10;
-			bool over = Over(m);
-			Assert.Equal(over ? 5 : met ? 7 : 4, Category(game, 2));
-			Assert.Equal(met && !over, m.collectionGetWindow.gameObject.activeSelf);
+			// Ten of the first colour and the stage cleared: the piece is won.
+			m.blockManager.colorReleaseCounts[0] = 10;
+			Finish(m, 10);
+			Assert.Equal(7, Category(game, 2));
+			Assert.True(m.collectionGetWindow.gameObject.activeSelf);
 
-			// Stage 12 also asks for a bomb, which the board never makes.
+			// Out of moves on stage 12, the game over is recorded, though more than ten of the first colour went.
 			m = Play(game, 12);
 			Finish(m);
-			Assert.Equal(Over(m) ? 5 : 4, Category(game, 12));
-		}
-	}
-
-	// Whether the stage ended out of moves; declined, the game is over.
-	static bool Over(StageModeManager m) {
-		bool over = m.continueWindow.openFlag;
-		if (over) {
+			Assert.True(m.blockManager.colorReleaseCounts[0] >= 10);
 			Tap("GameOverButton");
+			Assert.Equal(5, Category(game, 12));
+			Assert.False(m.collectionGetWindow.gameObject.activeSelf);
 		}
-		return over;
 	}
 
 	static int Category(TestGame game, int stage) {

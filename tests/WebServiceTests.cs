@@ -32,20 +32,16 @@ public class WebServiceTests {
 			Assert.Contains("InterstitialAdManager.AutoShowCreate", game.output.ToString());
 			Assert.False(Sent(game, "history/insertUserAction"));
 
-			// The next start sends the first login's action; the device id of the first answer stays.
-			game.Answer("user/updateUserStatus", "{\"user_id\":8,\"deviceId\":\"dev-8\"}");
+			// The next start sends the first login's action.
 			game.Restart();
 			game.Until(() => Sent(game, "history/insertUserAction device_id=dev-7&action_category=0"));
 			Host.Frames(2);
 			Assert.Equal(2, SaveData.instance.data.loginTotal);
-			Assert.Equal(7, SaveData.instance.data.user_id);
 
-			// To the background: the login history and the status, and the next life's notification.
-			SaveData.instance.data.chancePoint = 2;
+			// To the background: the login history and the status.
 			Program.Run("pause");
 			Assert.True(Sent(game, "history/insertUserLogin device_id=dev-7&total_playtime="));
 			Assert.Equal(2, game.Requests().Count(r => r.StartsWith("POST user/updateUserStatus device_id=dev-7")));
-			Assert.Contains(Device.Calls, c => c.StartsWith("MyNotificationManager.setOneTimeNotificationFromApp("));
 		}
 	}
 

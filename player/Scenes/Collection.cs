@@ -46,7 +46,7 @@ public static partial class Scenes {
 
 			// The avatars: a tap chooses one, Enter sends it.
 			m.avatar2 = Host.Build<UISprite>("Avatar", m.iconWindow.transform);
-			m.avaterIcons = new AvaterIcon[4];
+			m.avaterIcons = new AvaterIcon[6];
 			for (int i = 0; i < m.avaterIcons.Length; i++) {
 				int id = i + 1;
 				m.avaterIcons[i] = Host.Build<AvaterIcon>("Icon" + id, m.iconWindow.transform, a => {

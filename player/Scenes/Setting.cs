@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The settings window, for the builders of the scenes that show it (ModeSelect, StageSelect000).
+/// The settings window, for the builder of the scene that shows it (StageSelect000).
 /// </summary>
 public static partial class Scenes {
 

@@ -53,7 +53,9 @@ public static partial class Scenes {
 
 			// The worlds: each button sets the set or world, then the scene is built again.
 			m.nextWorldButton = WorldButton("NextWorldButton", t, go, "SetNextWorld").gameObject;
+			m.nextWorldButton.AddComponent<BoxCollider>();
 			m.prevWorldButton = WorldButton("PrevWorldButton", t, go, "SetPrevWorld").gameObject;
+			m.prevWorldButton.AddComponent<BoxCollider>();
 			m.difficultWorldButton = WorldButton("DifficultWorldButton", t, go, "SetDifficultWorld").gameObject;
 			m.difficultWorldButton.AddComponent<UISprite>().spriteName = "frame_6_lock";
 			m.difficultWorldButton.AddComponent<BoxCollider>().enabled = false;
@@ -62,18 +64,22 @@ public static partial class Scenes {
 			BuildGiftWindow(t);
 			AddSetting(t);
 
-			// The ready window of a stage: the items, the heart spent on Play, the play lock.
+			// The ready window of a stage: the items, the heart spent on Play, the play lock lying over Play.
 			m.readyWindow = Host.Build<MessageWindow>("ReadyWindow", t);
 			Transform items = Host.Blank("DraggablePanel", Host.Blank("Panel", m.readyWindow.transform).transform).transform;
 			Item("RainbowBlock", items, go, buyDiamond, BuyDiamondButton.ItemType.Rainbow, BlockManager.Type.SameColorRelease);
 			Item("SlowBlock", items, go, buyDiamond, BuyDiamondButton.ItemType.Slow, BlockManager.Type.Slow);
 			Item("BombBlock", items, go, buyDiamond, BuyDiamondButton.ItemType.Bomb, BlockManager.Type.Bomb);
 			Item("CrossBlock", items, go, buyDiamond, BuyDiamondButton.ItemType.Cross, BlockManager.Type.CrossRelease);
-			Button("Play", m.readyWindow.transform, go, "Play");
+			Button("Play", m.readyWindow.transform, go, "Play").transform.localPosition = new Vector3(0f, -200f, 0f);
+			Button("CloseButton", m.readyWindow.transform, m.readyWindow.gameObject, "Close");
 			m.heart = Host.Build<Heart>("Heart", m.readyWindow.transform);
 			m.playLockWindow = Host.Build<MessageWindow>("PlayLockWindow", t);
 			m.playLock = Button("PlayLock", m.readyWindow.transform, m.playLockWindow.gameObject, "Open").gameObject;
+			m.playLock.transform.localPosition = new Vector3(0f, -200f, -1f);
+			m.playLock.AddComponent<BoxCollider>();
 			ShopButton("UnlockButton", m.playLockWindow.transform, buyDiamond, BuyDiamondButton.ItemType.StagePlayUnlock);
+			Button("CloseButton", m.playLockWindow.transform, m.playLockWindow.gameObject, "Close");
 
 			// Bonus stages: spend stars, or the message that there are too few.
 			m.bonusWindow = Host.Build<MessageWindow>("BonusWindow", t);
@@ -104,6 +110,7 @@ public static partial class Scenes {
 			m.shopSlowText = Labels("SlowText", m.shopWindow.transform);
 			m.shopBombText = Labels("BombText", m.shopWindow.transform);
 			m.shopCrossText = Labels("CrossText", m.shopWindow.transform);
+			Button("CloseButton", m.shopWindow.transform, m.shopWindow.gameObject, "Close");
 			m.diamondShopWindow = Host.Build<MessageWindow>("DiamondShopWindow", t);
 			int[] packs = { 1, 6, 12, 30, 60, 90 };
 			for (int i = 0; i < packs.Length; i++) {
@@ -115,6 +122,7 @@ public static partial class Scenes {
 					b.titleEn = BuyDiamondWindow.cashNameEn + " x" + packs[i];
 				});
 			}
+			Button("CloseButton", m.diamondShopWindow.transform, m.diamondShopWindow.gameObject, "Close");
 			m.diamondNum = Host.Build<UILabel>("DiamondNum", t);
 			m.stageStarNum = Host.Build<UILabel>("StageStarNum", t);
 
@@ -137,6 +145,8 @@ public static partial class Scenes {
 			}
 			Button("EnterIcon", m.iconWindow.transform, go, "EnterIcon");
 			Button("CollectionButton", t, go, "Collection");
+			// The ranking, whose back button returns here.
+			Button("RankingButton", t, go, "SetRankingToStage").nextSceneName = "Ranking";
 		});
 	}
 

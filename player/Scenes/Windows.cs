@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The gift box and the event window, built into the scene that holds them (ModeSelect or StageSelect000), and the
+/// The gift box and the event window, built into the scene that holds them (StageSelect000), and the
 /// small parts of the collection, gift and event builders.
 /// </summary>
 public static partial class Scenes {

@@ -32,6 +32,7 @@ namespace UnityEngine
 			Host.OpenedUrls.Add(url);
 		}
 
+		// The game quits at the end of the frame, when the scripts get OnApplicationQuit.
 		public static void Quit()
 		{
 			Host.Out.WriteLine("Application.Quit");

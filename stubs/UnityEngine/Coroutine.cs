@@ -1,4 +1,5 @@
 // Stand-in for the engine's UnityEngine.Coroutine: an iterator stepped once a frame.
+using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -38,7 +39,16 @@ namespace UnityEngine
 			waitFor = null;
 			while (stack.Count > 0) {
 				IEnumerator top = stack.Peek();
-				if (!top.MoveNext()) {
+				bool moved;
+				try {
+					moved = top.MoveNext();
+				} catch (Exception e) {
+					// As in the engine, an error is logged and ends this coroutine; the game goes on.
+					Debug.LogException(e);
+					stack.Clear();
+					break;
+				}
+				if (!moved) {
 					stack.Pop();
 					continue;
 				}

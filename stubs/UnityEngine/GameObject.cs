@@ -9,6 +9,7 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> components = new List<Component>();
 		internal bool keep;
+		internal bool colliderRemoved;
 		bool active = true;
 
 		public GameObject() : this("New Game Object")
@@ -121,7 +122,7 @@ namespace UnityEngine
 			bool received = false;
 			foreach (Component c in components.ToArray()) {
 				if (c is MonoBehaviour && !c.destroyed) {
-					received |= Host.Send((MonoBehaviour)c, methodName, value, true);
+					received |= Host.Send((MonoBehaviour)c, methodName, value);
 				}
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver) {

@@ -26,6 +26,7 @@ namespace UnityEngine
 
 		// What the scripts asked of the device and the system.
 		public static bool QuitRequested;
+		static bool quitSent;
 		public static readonly List<string> OpenedUrls = new List<string>();
 
 		public static IEnumerable<GameObject> Objects {
@@ -50,6 +51,7 @@ namespace UnityEngine
 			DataPath = dataPath;
 			Directory.CreateDirectory(dataPath);
 			QuitRequested = false;
+			quitSent = false;
 			OpenedUrls.Clear();
 			Application.loadedLevelName = string.Empty;
 			Time.Reset();
@@ -102,7 +104,7 @@ namespace UnityEngine
 			}
 		}
 
-		// One frame: Start for new scripts, Update, coroutines, LateUpdate, then loads and destructions.
+		// One frame: Start for new scripts, Update, coroutines, LateUpdate, then loads, destructions and a requested quit.
 		public static void Frame()
 		{
 			WWW.WaitAll();
@@ -146,6 +148,19 @@ namespace UnityEngine
 			}
 			destroyQueue.Clear();
 			objects.RemoveAll(o => o.destroyed);
+			if (QuitRequested) {
+				Quit();
+			}
+		}
+
+		// Quitting, by Application.Quit or by the host: the scripts get OnApplicationQuit once.
+		public static void Quit()
+		{
+			QuitRequested = true;
+			if (!quitSent) {
+				quitSent = true;
+				Broadcast("OnApplicationQuit");
+			}
 		}
 
 		// Sends a message to every script, as the engine does on pause, resume and quit.
@@ -153,7 +168,7 @@ namespace UnityEngine
 		{
 			foreach (MonoBehaviour m in Scripts()) {
 				if (Live(m)) {
-					Send(m, methodName, value, false);
+					Send(m, methodName, value);
 				}
 			}
 		}
@@ -199,29 +214,22 @@ namespace UnityEngine
 			return found.ToArray();
 		}
 
-		static MethodInfo FindMethod(Type type, string methodName, bool withValue)
+		static MethodInfo FindMethod(Type type, string methodName)
 		{
 			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType) {
 				foreach (MethodInfo mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
 					if (mi.Name == methodName && mi.GetParameters().Length <= 1 && !mi.ContainsGenericParameters) {
-						if (mi.GetParameters().Length == 1 || !withValue || true) {
-							return mi;
-						}
+						return mi;
 					}
 				}
 			}
 			return null;
 		}
 
-		internal static bool Send(MonoBehaviour m, string methodName)
-		{
-			return Send(m, methodName, null, false);
-		}
-
 		// Calls a message method, private ones included, found on the script's own type first.
-		internal static bool Send(MonoBehaviour m, string methodName, object value, bool withValue)
+		internal static bool Send(MonoBehaviour m, string methodName, object value = null)
 		{
-			MethodInfo mi = FindMethod(m.GetType(), methodName, withValue);
+			MethodInfo mi = FindMethod(m.GetType(), methodName);
 			if (mi == null) {
 				return false;
 			}
@@ -303,6 +311,7 @@ namespace UnityEngine
 			if (comp != null) {
 				DestroyComponent(comp);
 				comp.gameObject.components.Remove(comp);
+				comp.gameObject.colliderRemoved |= comp is Collider;
 				return;
 			}
 			o.destroyed = true;
@@ -513,13 +522,23 @@ namespace UnityEngine
 			Input.Mouse(position, false);
 		}
 
-		// A tap: NGUI's camera sends OnClick to the tapped object, unless its collider is off.
+		// A tap: NGUI's camera sends OnClick to the tapped object, unless its collider is off or was removed (an object
+		// built with none stands for one that is on); an enabled collider lying over it (at its place, nearer the
+		// camera) takes the touch instead.
 		public static void Tap(GameObject go)
 		{
 			Collider collider = go.GetComponent<Collider>();
-			if (collider == null || collider.enabled) {
-				go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+			if (collider != null ? !collider.enabled : go.colliderRemoved) {
+				return;
 			}
+			Vector3 at = go.transform.position;
+			foreach (Collider c in FindComponents(typeof(Collider), true)) {
+				Vector3 p = c.transform.position;
+				if (c.enabled && p.x == at.x && p.y == at.y && p.z < go.transform.position.z) {
+					go = c.gameObject;
+				}
+			}
+			go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }
