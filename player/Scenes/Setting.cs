@@ -19,16 +19,11 @@ public static partial class Scenes {
 			s.soundLabel = Host.Build<UISprite>("SoundLabel", w);
 			s.notificationLabel = Host.Build<UISprite>("NotificationLabel", w);
 		});
-		SettingButton("SettingButton", parent, setting, "Open");
-		SettingButton("SoundButton", w, setting, "ToggleMute");
-		SettingButton("NotificationButton", w, setting, "ToggleNotification");
-		SettingButton("PolicyButton", w, setting, "OpenPlivacyPolicy");
-		SettingButton("CloseButton", w, setting, "Close");
+		TouchButton("SettingButton", parent, setting.gameObject, "Open");
+		TouchButton("SoundButton", w, setting.gameObject, "ToggleMute");
+		TouchButton("NotificationButton", w, setting.gameObject, "ToggleNotification");
+		TouchButton("PolicyButton", w, setting.gameObject, "OpenPlivacyPolicy");
+		TouchButton("CloseButton", w, setting.gameObject, "Close");
 		return setting;
-	}
-
-	static void SettingButton(string name, Transform parent, Setting setting, string method) {
-		TouchMessage.SendObject send = new TouchMessage.SendObject { sendObject = setting.gameObject, methodName = method };
-		Host.Build<TouchMessage>(name, parent, t => t.sendObjects.Add(send));
 	}
 }

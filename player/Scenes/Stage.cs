@@ -39,7 +39,7 @@ public static partial class Scenes {
 			b.plusButton = Host.Build<TouchMessage>("PlusButton", b.window.transform).gameObject;
 		});
 		buyWindow.transform.parent = buyWindow.window.transform;
-		Button("BuyCloseButton", buyWindow.window.transform, buyWindow.gameObject, "Close");
+		TouchButton("BuyCloseButton", buyWindow.window.transform, buyWindow.gameObject, "Close");
 
 		StageModeManager manager = Host.Build<StageModeManager>("StageModeManager", null, m => {
 			m.blockManager = blockManager;
@@ -74,8 +74,8 @@ public static partial class Scenes {
 
 			m.continueWindow = Host.Build<MessageWindow>("ContinueWindow", m.transform, w => w.label = Label("Text", w.transform));
 			m.restContinueLabel = Label("RestContinue", m.continueWindow.transform);
-			Button("ContinueButton", m.continueWindow.transform, m.gameObject, "Continue");
-			Button("GameOverButton", m.continueWindow.transform, m.gameObject, "OpenGameOver");
+			TouchButton("ContinueButton", m.continueWindow.transform, m.gameObject, "Continue");
+			TouchButton("GameOverButton", m.continueWindow.transform, m.gameObject, "OpenGameOver");
 			m.continueTicketBuyButton = BuyButton("ContinueTicketBuyButton", m.continueWindow.transform, buyWindow, BuyDiamondButton.ItemType.ContinueTicket);
 			m.lifeBuyButton = BuyButton("LifeBuyButton", m.transform, buyWindow, BuyDiamondButton.ItemType.LifeUp);
 			m.restLifeLabel = Label("RestLife", m.transform);
@@ -84,12 +84,12 @@ public static partial class Scenes {
 			m.hammerIcon = BuyButton("HammerButton", m.transform, buyWindow, BuyDiamondButton.ItemType.Hammer);
 			m.hammerIcon.onClickFlag = false;
 			Host.Build<BreathMove>("HammerSprite", m.hammerIcon.transform);
-			Button(m.hammerIcon.gameObject, m.gameObject, "OnClickHammerButton");
+			Boot.Button(m.hammerIcon.gameObject, m.gameObject, "OnClickHammerButton");
 			m.restHammerText = Label("RestHammer", m.hammerIcon.transform);
 			m.rainbowButton = BuyButton("RainbowButton", m.transform, buyWindow, BuyDiamondButton.ItemType.Rainbow);
 			m.rainbowButton.onClickFlag = false;
 			m.rainbowSprite = Host.Build<BreathMove>("RainbowSprite", m.rainbowButton.transform);
-			Button(m.rainbowButton.gameObject, m.gameObject, "OnClickRainbowButton");
+			Boot.Button(m.rainbowButton.gameObject, m.gameObject, "OnClickRainbowButton");
 			m.restRainbowText = Label("RestRainbow", m.rainbowButton.transform);
 
 			// The result window's stars, its buttons and the menu's.
@@ -98,11 +98,11 @@ public static partial class Scenes {
 			m.starBase.AddComponent<UISprite>().spriteName = "result_star_1";
 			m.starBase.AddComponent<AudioSource>();
 			m.starWaku = Host.Blank("StarWaku", resultWindow.transform);
-			Button(resultWindow.retryButton.gameObject, m.gameObject, "Retry");
-			Button("BackButton", resultWindow.transform, m.gameObject, "StageBack");
-			Button("MenuButton", m.transform, m.gameObject, "Stop").sendObjects.Add(Send(m.menuWindow.gameObject, "Open"));
-			Button("ResumeButton", m.menuWindow.transform, m.gameObject, "StopFinish").sendObjects.Add(Send(m.menuWindow.gameObject, "Close"));
-			Button("MenuRetryButton", m.menuWindow.transform, m.gameObject, "Retry");
+			Boot.Button(resultWindow.retryButton.gameObject, m.gameObject, "Retry");
+			TouchButton("BackButton", resultWindow.transform, m.gameObject, "StageBack");
+			TouchButton("MenuButton", m.transform, m.gameObject, "Stop").sendObjects.Add(Send(m.menuWindow.gameObject, "Open"));
+			TouchButton("ResumeButton", m.menuWindow.transform, m.gameObject, "StopFinish").sendObjects.Add(Send(m.menuWindow.gameObject, "Close"));
+			TouchButton("MenuRetryButton", m.menuWindow.transform, m.gameObject, "Retry");
 			m.backButtons.Add(Host.Build<TouchMessage>("MenuBackButton", m.menuWindow.transform));
 
 			m.diamondShopWindow = Host.Build<MessageWindow>("DiamondShopWindow", m.transform);
@@ -111,7 +111,7 @@ public static partial class Scenes {
 			Host.Blank("GetItemSprite", m.itemGetWindow.transform).AddComponent<UISprite>();
 			Label("GetItemName", m.itemGetWindow.transform);
 			Label("GetPowerText", m.itemGetWindow.transform);
-			Button("ItemGetButton", m.itemGetWindow.transform, m.gameObject, "GetDiamond").sendObjects.Add(Send(m.itemGetWindow.gameObject, "Close"));
+			TouchButton("ItemGetButton", m.itemGetWindow.transform, m.gameObject, "GetDiamond").sendObjects.Add(Send(m.itemGetWindow.gameObject, "Close"));
 
 			// A bonus stage's present.
 			m.bonusWindow = Host.Build<BonusGetWindow>("BonusGetWindow", m.transform, b => {
@@ -120,7 +120,7 @@ public static partial class Scenes {
 				b.present = Host.Build<BreathMove>("Present", b.transform).gameObject;
 				b.present.SetActive(false);
 				m.presentIcon = b.present.AddComponent<UISprite>();
-				b.endButton = Button("EndButton", b.transform, m.gameObject, "StageBack").gameObject;
+				b.endButton = TouchButton("EndButton", b.transform, m.gameObject, "StageBack").gameObject;
 				b.endButton.SetActive(false);
 			});
 			m.bonusWindow.gameObject.SetActive(false);
@@ -163,16 +163,6 @@ public static partial class Scenes {
 		send.sendObject = target;
 		send.methodName = method;
 		return send;
-	}
-
-	static TouchMessage Button(GameObject button, GameObject target, string method) {
-		TouchMessage touch = button.GetComponent<TouchMessage>() ?? button.AddComponent<TouchMessage>();
-		touch.sendObjects.Add(Send(target, method));
-		return touch;
-	}
-
-	static TouchMessage Button(string name, Transform parent, GameObject target, string method) {
-		return Button(Host.Blank(name, parent), target, method);
 	}
 
 	static BuyDiamondButton BuyButton(string name, Transform parent, BuyDiamondWindow window, BuyDiamondButton.ItemType itemType) {

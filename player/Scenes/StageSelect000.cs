@@ -23,7 +23,7 @@ public static partial class Scenes {
 			// Coins: the confirm window of an item, whose plus button opens the coin shop when coins are short.
 			BuyDiamondWindow buyDiamond = Window("BuyDiamondWindow", t, "BuyDiamondButton", (BuyDiamondWindow w, MessageWindow window) => {
 				w.window = window;
-				w.plusButton = Button("PlusButton", window.transform, go, "OpenDiamondShopWindow").gameObject;
+				w.plusButton = TouchButton("PlusButton", window.transform, go, "OpenDiamondShopWindow").gameObject;
 			});
 			// Money: the confirm window of a coin pack, paid through the billing plug-in.
 			BuyWindow buy = Window("BuyWindow", t, "BuyButton", (BuyWindow w, MessageWindow window) => w.window = window);
@@ -36,7 +36,7 @@ public static partial class Scenes {
 					s.transform.localPosition = new Vector3(i * 150f, 0f, 0f);
 					s.gameObject.AddComponent<TouchMessage>();
 					s.stars = new List<GameObject> { Host.Blank("Star1", s.transform), Host.Blank("Star2", s.transform), Host.Blank("Star3", s.transform) };
-					s.friendicon = Button("FriendIcon", s.transform, go, "OpenFriendPage").gameObject.AddComponent<UISprite>();
+					s.friendicon = TouchButton("FriendIcon", s.transform, go, "OpenFriendPage").gameObject.AddComponent<UISprite>();
 				}));
 			}
 			Transform bonus = Host.Blank("BonusStages", t).transform;
@@ -49,7 +49,7 @@ public static partial class Scenes {
 			}
 			m.friendIcon = Host.Blank("FriendIcon", stages);
 			Host.Blank("FrameSplite", m.friendIcon.transform).AddComponent<UISprite>();
-			Button("IconSplite", m.friendIcon.transform, go, "OpenFriendPage").gameObject.AddComponent<UISprite>();
+			TouchButton("IconSplite", m.friendIcon.transform, go, "OpenFriendPage").gameObject.AddComponent<UISprite>();
 
 			// The worlds: each button sets the set or world, then the scene is built again.
 			m.nextWorldButton = WorldButton("NextWorldButton", t, go, "SetNextWorld").gameObject;
@@ -71,22 +71,22 @@ public static partial class Scenes {
 			Item("SlowBlock", items, go, buyDiamond, BuyDiamondButton.ItemType.Slow, BlockManager.Type.Slow);
 			Item("BombBlock", items, go, buyDiamond, BuyDiamondButton.ItemType.Bomb, BlockManager.Type.Bomb);
 			Item("CrossBlock", items, go, buyDiamond, BuyDiamondButton.ItemType.Cross, BlockManager.Type.CrossRelease);
-			Button("Play", m.readyWindow.transform, go, "Play").transform.localPosition = new Vector3(0f, -200f, 0f);
-			Button("CloseButton", m.readyWindow.transform, m.readyWindow.gameObject, "Close");
+			TouchButton("Play", m.readyWindow.transform, go, "Play").transform.localPosition = new Vector3(0f, -200f, 0f);
+			TouchButton("CloseButton", m.readyWindow.transform, m.readyWindow.gameObject, "Close");
 			m.heart = Host.Build<Heart>("Heart", m.readyWindow.transform);
 			m.playLockWindow = Host.Build<MessageWindow>("PlayLockWindow", t);
-			m.playLock = Button("PlayLock", m.readyWindow.transform, m.playLockWindow.gameObject, "Open").gameObject;
+			m.playLock = TouchButton("PlayLock", m.readyWindow.transform, m.playLockWindow.gameObject, "Open").gameObject;
 			m.playLock.transform.localPosition = new Vector3(0f, -200f, -1f);
 			m.playLock.AddComponent<BoxCollider>();
 			ShopButton("UnlockButton", m.playLockWindow.transform, buyDiamond, BuyDiamondButton.ItemType.StagePlayUnlock);
-			Button("CloseButton", m.playLockWindow.transform, m.playLockWindow.gameObject, "Close");
+			TouchButton("CloseButton", m.playLockWindow.transform, m.playLockWindow.gameObject, "Close");
 
 			// Bonus stages: spend stars, or the message that there are too few.
 			m.bonusWindow = Host.Build<MessageWindow>("BonusWindow", t);
 			m.bonusLabel1 = Host.Build<UILabel>("BonusLabel1", m.bonusWindow.transform);
 			m.bonusLabel2 = Host.Build<UILabel>("BonusLabel2", m.bonusWindow.transform);
-			Button("PlayBonus", m.bonusWindow.transform, go, "PlayBonus");
-			Button("BonusClose", m.bonusWindow.transform, go, "BonusClose");
+			TouchButton("PlayBonus", m.bonusWindow.transform, go, "PlayBonus");
+			TouchButton("BonusClose", m.bonusWindow.transform, go, "BonusClose");
 			m.unlockWindow = Host.Build<MessageWindow>("UnlockWindow", t);
 			Host.Build<UISprite>("UnlockItemSprite", m.unlockWindow.transform);
 			Host.Build<UILabel>("UnlockItemName", m.unlockWindow.transform);
@@ -95,9 +95,9 @@ public static partial class Scenes {
 			// Lives and the shops.
 			m.timerLabel = Host.Build<UILabel>("TimerLabel", t);
 			m.lifePointBuyButton = ShopButton("LifeBuyButton", t, buyDiamond, BuyDiamondButton.ItemType.LifeUp);
-			Button("LifeButton", t, go, "Life");
-			Button("ShopButton", t, go, "OpenShopWindow");
-			Button("DiamondShopButton", t, go, "OpenDiamondShopWindow");
+			TouchButton("LifeButton", t, go, "Life");
+			TouchButton("ShopButton", t, go, "OpenShopWindow");
+			TouchButton("DiamondShopButton", t, go, "OpenDiamondShopWindow");
 			m.shopWindow = Host.Build<MessageWindow>("ShopWindow", t);
 			foreach (BuyDiamondButton.ItemType item in shopItems) {
 				ShopButton(item.ToString(), m.shopWindow.transform, buyDiamond, item);
@@ -110,7 +110,7 @@ public static partial class Scenes {
 			m.shopSlowText = Labels("SlowText", m.shopWindow.transform);
 			m.shopBombText = Labels("BombText", m.shopWindow.transform);
 			m.shopCrossText = Labels("CrossText", m.shopWindow.transform);
-			Button("CloseButton", m.shopWindow.transform, m.shopWindow.gameObject, "Close");
+			TouchButton("CloseButton", m.shopWindow.transform, m.shopWindow.gameObject, "Close");
 			m.diamondShopWindow = Host.Build<MessageWindow>("DiamondShopWindow", t);
 			int[] packs = { 1, 6, 12, 30, 60, 90 };
 			for (int i = 0; i < packs.Length; i++) {
@@ -122,46 +122,39 @@ public static partial class Scenes {
 					b.titleEn = BuyDiamondWindow.cashNameEn + " x" + packs[i];
 				});
 			}
-			Button("CloseButton", m.diamondShopWindow.transform, m.diamondShopWindow.gameObject, "Close");
+			TouchButton("CloseButton", m.diamondShopWindow.transform, m.diamondShopWindow.gameObject, "Close");
 			m.diamondNum = Host.Build<UILabel>("DiamondNum", t);
 			m.stageStarNum = Host.Build<UILabel>("StageStarNum", t);
 
 			// My page and the avatar icons.
-			m.avatar2 = Button("MyPageButton", t, go, "OpenMyPage").gameObject.AddComponent<UISprite>();
+			m.avatar2 = TouchButton("MyPageButton", t, go, "OpenMyPage").gameObject.AddComponent<UISprite>();
 			m.window = Host.Build<MessageWindow>("MyPageWindow", t);
 			m.nameLabel = Host.Build<UILabel>("NameLabel", m.window.transform);
 			m.starLabel = Host.Build<UILabel>("StarLabel", m.window.transform);
 			m.idLabel = Host.Build<UILabel>("IdLabel", m.window.transform);
 			m.title = Host.Build<UISprite>("Title", m.window.transform);
 			m.iconWindow = Host.Build<MessageWindow>("IconWindow", t);
-			m.avatar = Button("Avatar", m.window.transform, m.iconWindow.gameObject, "Open").gameObject.AddComponent<UISprite>();
+			m.avatar = TouchButton("Avatar", m.window.transform, m.iconWindow.gameObject, "Open").gameObject.AddComponent<UISprite>();
 			m.avatar.gameObject.AddComponent<BoxCollider>();
 			m.avaterIcons = new AvaterIcon[6];
 			for (int i = 0; i < m.avaterIcons.Length; i++) {
-				m.avaterIcons[i] = Button("AvaterIcon" + (i + 1), m.iconWindow.transform, go, "ChangeIcon", (i + 1).ToString()).gameObject.AddComponent<AvaterIcon>();
+				m.avaterIcons[i] = TouchButton("AvaterIcon" + (i + 1), m.iconWindow.transform, go, "ChangeIcon", (i + 1).ToString()).gameObject.AddComponent<AvaterIcon>();
 				m.avaterIcons[i].id = i + 1;
 				Host.Fill(m.avaterIcons[i]);
 				m.avaterIcons[i].IconSprite.spriteName = "avatar_" + (i + 1);
 			}
-			Button("EnterIcon", m.iconWindow.transform, go, "EnterIcon");
-			Button("CollectionButton", t, go, "Collection");
+			TouchButton("EnterIcon", m.iconWindow.transform, go, "EnterIcon");
+			TouchButton("CollectionButton", t, go, "Collection");
 			// The ranking, whose back button returns here.
-			Button("RankingButton", t, go, "SetRankingToStage").nextSceneName = "Ranking";
+			TouchButton("RankingButton", t, go, "SetRankingToStage").nextSceneName = "Ranking";
 		});
-	}
-
-	/// <summary>
-	/// A button: a tap sends the method to the target, with param as its argument when one is given.
-	/// </summary>
-	static TouchMessage Button(string name, Transform parent, GameObject target, string method, string param = null) {
-		return Host.Build<TouchMessage>(name, parent, b => b.sendObjects.Add(new TouchMessage.SendObject { sendObject = target, methodName = method, stringParam = param }));
 	}
 
 	/// <summary>
 	/// A world button: after its method the scene is built again for the chosen set or world.
 	/// </summary>
 	static TouchMessage WorldButton(string name, Transform parent, GameObject target, string method) {
-		TouchMessage b = Button(name, parent, target, method);
+		TouchMessage b = TouchButton(name, parent, target, method);
 		b.nextSceneSame = true;
 		return b;
 	}

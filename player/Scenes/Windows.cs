@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The gift box and the event window, built into the scene that holds them (StageSelect000), and the
-/// small parts of the collection, gift and event builders.
+/// small parts that the scene builders share.
 /// </summary>
 public static partial class Scenes {
 
