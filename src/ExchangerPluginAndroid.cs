@@ -156,12 +156,13 @@ public class ExchangerPluginAndroid : MonoBehaviour {
 	/// </summary>
 	public void ExchangerListenerOnShowNotPossible(string cause) {
 		if (onShowNotPossible != null) {
+			int code = ExchangerPluginAndroid.ShowErrorNoApplication;
 			try {
-				onShowNotPossible( Convert.ToInt32(cause) );
+				code = Convert.ToInt32(cause);
 			} catch {
 				Debug.Log("EXCHANGER_UNITY Wrapper sends an incorrect cause [" + cause + "]");
-				onShowNotPossible(ExchangerPluginAndroid.ShowErrorNoApplication);
 			}
+			onShowNotPossible(code);
 		}
 	}
 	
@@ -170,12 +171,13 @@ public class ExchangerPluginAndroid : MonoBehaviour {
 	/// </summary>
 	public void ExchangerListenerOnDismiss(string cause) {
 		if (onDismiss != null) {
+			int code = ExchangerPluginAndroid.DismissCloseButton;
 			try {
-				onDismiss( Convert.ToInt32(cause) );
+				code = Convert.ToInt32(cause);
 			} catch {
 				Debug.Log("EXCHANGER_UNITY Wrapper sends an incorrect cause [" + cause + "]");
-				onDismiss(ExchangerPluginAndroid.DismissCloseButton);
 			}
+			onDismiss(code);
 		}
 	}
 }

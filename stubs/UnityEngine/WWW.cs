@@ -51,6 +51,11 @@ namespace UnityEngine
 			}
 		}
 
+		public void Dispose()
+		{
+			body = null;
+		}
+
 		async Task Send(Uri uri, WWWForm form)
 		{
 			try {

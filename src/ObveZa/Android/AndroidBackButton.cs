@@ -125,8 +125,8 @@ namespace ObveZa.Android
         {
             // Ads are tried in order: nend, nend+, exTrade. Each miss shrinks the roll range by
             // that ad's percentage. With 30 for the first ad, Range(0,100) gives 0..99 and the ad
-            // shows on 0..30. On a miss rand becomes 70, so a second ad at 20 shows when
-            // Range(0,70) is 20 or less.
+            // shows on 0..29. On a miss rand becomes 70, so a second ad at 20 shows when
+            // Range(0,70) is less than 20.
             MainManager.AdList.Ad ad;
             int rand = 100;
 
@@ -134,7 +134,7 @@ namespace ObveZa.Android
             ad = MainManager.instance.GetAdFlag(8);
             if (ad != null)
             {
-                if (UnityEngine.Random.Range(0, rand) <= ad.percentage)
+                if (UnityEngine.Random.Range(0, rand) < ad.percentage)
                 {
                     ExchangerPluginAndroid.ShowFinishScreen(false, false);
                     return true;
@@ -149,7 +149,7 @@ namespace ObveZa.Android
             ad = MainManager.instance.GetAdFlag(17);
             if (ad != null)
             {
-                if (UnityEngine.Random.Range(0, rand) <= ad.percentage)
+                if (UnityEngine.Random.Range(0, rand) < ad.percentage)
                 {
                     // The ad dialog's positive button calls this object's Positive, which quits
                     // the app.
@@ -166,7 +166,7 @@ namespace ObveZa.Android
             ad = MainManager.instance.GetAdFlag(18);
             if (ad != null)
             {
-                if (UnityEngine.Random.Range(0, rand) <= ad.percentage)
+                if (UnityEngine.Random.Range(0, rand) < ad.percentage)
                 {
                     // The exTrade dialog uses the same labels and callback as the nend+ dialog.
                     AppExitDialog.Instance.Open(positiveText, gameObject.name, "Positive", string.Empty, neutralText, negativeText, MainManager.instance.backButtonNeutralUrl);

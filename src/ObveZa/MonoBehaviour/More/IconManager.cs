@@ -192,6 +192,7 @@ namespace ObveZa.MonoBehaviour.More
         	if(string.IsNullOrEmpty(url))
         	{
                 Debug.Log("urlが設定されていません。");
+                return;
         	}
             Application.OpenURL(url);
         }
@@ -201,7 +202,7 @@ namespace ObveZa.MonoBehaviour.More
         //========================================
         public void OpenMore()
         {
-            OpenMore(Default);
+            OpenMore(defaultUrl);
         }
 
         //========================================
@@ -291,17 +292,17 @@ namespace ObveZa.MonoBehaviour.More
                     // failure.
                     if (string.IsNullOrEmpty(www.error) && IsWebUrl(www.text))
                     {
-						// The untrimmed text is stored; IsWebUrl trims only for its check.
-						this.url = www.text;
+						this.url = www.text.Trim();
                         SetSuccess();
                         if (SetUrl != null)
                         {
-							SetUrl(www.text);
+							SetUrl(this.url);
                         }
                     } else {
 						mode = Mode.Failure;
                         Debug.Log("URLの取得に失敗しました。");
                     }
+                    www.Dispose();
                     break;
                 }
                 yield return null;
@@ -361,6 +362,7 @@ namespace ObveZa.MonoBehaviour.More
 						mode = Mode.Failure;
                         Debug.Log("アイコンの取得に失敗しました。");
                     }
+                    www.Dispose();
                     break;
                 }
                 yield return null;

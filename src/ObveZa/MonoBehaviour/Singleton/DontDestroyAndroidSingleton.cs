@@ -29,8 +29,8 @@ namespace ObveZa.MonoBehaviour.Singleton
         //========================================
         protected AndroidJavaClass GetPlugin(string name)
         {
-            // A different name replaces the cached class. If the lookup throws, className has
-            // already changed but plugin keeps its previous value.
+            // A different name replaces the cached class. If the lookup throws, plugin is null
+            // and the name is looked up again on the next call.
             if (plugin == null || name != className)
             {
                 className = name;
@@ -40,6 +40,7 @@ namespace ObveZa.MonoBehaviour.Singleton
                 }
                 catch
                 {
+                    plugin = null;
                     Debug.Log(ObveZa.Basic.String.Append(className, "は存在しません。"));
                 }
             }
