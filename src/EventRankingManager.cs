@@ -167,25 +167,26 @@ public class EventRankingManager : MonoBehaviour
 			top.transform.localScale = indexOriginal.transform.localScale;
 			
 			indexList.Add(top.GetComponent<RankingIndex>());
+			int row = indexList.Count - 1;
 			
 			if (rankList.EventUserRankDtoList[i] != null)
 			{
-				indexList[i].playerName.text = rankList.EventUserRankDtoList[i].userName;
+				indexList[row].playerName.text = rankList.EventUserRankDtoList[i].userName;
 				// Rank text comes from the list position plus one, not from userRank.
-				indexList[i].rank.text = ((i + 1).ToString()) + "th";
-				indexList[i].date.text = string.Empty;
-				indexList[i].point.text = "★" + (rankList.EventUserRankDtoList[i].userValue).ToString();
-				indexList[i].country.text = rankList.EventUserRankDtoList[i].countryCode;
+				indexList[row].rank.text = ((i + 1).ToString()) + "th";
+				indexList[row].date.text = string.Empty;
+				indexList[row].point.text = "★" + (rankList.EventUserRankDtoList[i].userValue).ToString();
+				indexList[row].country.text = rankList.EventUserRankDtoList[i].countryCode;
 				// The sprite name is the lowercased country code, so a flag sprite must exist for
 				// each code the server returns.
-				indexList[i].countrySprite.spriteName = rankList.EventUserRankDtoList[i].countryCode.ToLower();
+				indexList[row].countrySprite.spriteName = rankList.EventUserRankDtoList[i].countryCode.ToLower();
 			}
 			
-			vecTemp = indexList[i].transform.localPosition;
+			vecTemp = indexList[row].transform.localPosition;
 			// Rows stack downward by indexHeight; the row at position 3 sits 270 units below the
 			// template.
-			vecTemp.y = indexOriginal.transform.localPosition.y - (i * indexHeight);
-			indexList[i].transform.localPosition = vecTemp;
+			vecTemp.y = indexOriginal.transform.localPosition.y - (row * indexHeight);
+			indexList[row].transform.localPosition = vecTemp;
 		}
 		
 		indexOriginal.gameObject.SetActive(false);
@@ -632,6 +633,13 @@ public class EventRankingManager : MonoBehaviour
 		EventInformation eventInfo = operationCheckEvent.GetJson<EventInformation>();
 
 		operationCheckEvent = null;
+
+		// No current event: as a failed check.
+		if (eventInfo.EventInfoBean == null)
+		{
+			CheckEventFailure();
+			return ;
+		}
 
 		// Any current event opens the Star tab first; a failed check falls back to HowTo with no
 		// event.

@@ -101,7 +101,7 @@ public class EventTests {
 		using (TestGame game = new TestGame()) {
 			game.Answer("battle/LoadCurrentEvent", Event);
 			game.Answer("battle/LoadEventUserRank", "{\"SelfUserRankDto\":{\"userRank\":2},\"EventUserRankDtoList\":[{\"userName\":\"Hana\",\"countryCode\":\"JP\",\"userValue\":42},"
-				+ "{\"userName\":\"Sam\",\"countryCode\":\"US\",\"userValue\":12},{\"userName\":\"Zero\",\"countryCode\":\"FR\",\"userValue\":0}]}");
+				+ "{\"userName\":\"Zero\",\"countryCode\":\"FR\",\"userValue\":0},{\"userName\":\"Sam\",\"countryCode\":\"US\",\"userValue\":12}]}");
 			game.Answer("battle/LoadEventRewards", "{\"EventRewardBeanList\":[{\"ptNeededStart\":1,\"ptNeededEnd\":10,\"presentCatId\":21,\"presentVolume\":10,\"description\":\"ダイヤ\"},{\"presentCatId\":99}]}");
 			CollectionTests.Open(game, "Event");
 			EventRankingManager m = (EventRankingManager)Object.FindObjectOfType(typeof(EventRankingManager));
@@ -110,8 +110,8 @@ public class EventTests {
 			Assert.Equal("現在の順位 : [2222FF]2位", m.selfRankLabel.text);
 			Assert.False(m.messageWindow.activeSelf);
 			Assert.False(m.starFilter.activeSelf);
-			// Rows without stars are left out.
-			Assert.Equal(new[] { "Hana/1th/★42/jp", "Sam/2th/★12/us" }, Rows<RankingIndex>(m.indexOriginal, r => r.playerName.text + "/" + r.rank.text + "/" + r.point.text + "/" + r.countrySprite.spriteName));
+			// Rows without stars are left out, and the next row takes their place.
+			Assert.Equal(new[] { "Hana/1th/★42/jp/200", "Sam/3th/★12/us/110" }, Rows<RankingIndex>(m.indexOriginal, r => r.playerName.text + "/" + r.rank.text + "/" + r.point.text + "/" + r.countrySprite.spriteName + "/" + r.transform.localPosition.y));
 
 			Host.Tap(GameObject.Find("HowToTab"));
 			game.Until(() => m.informationWindow.activeSelf);
@@ -149,6 +149,16 @@ public class EventTests {
 			Assert.True(m.messageWindow.activeSelf);
 			Assert.False(m.rewardWindow.activeSelf);
 			Assert.False(CollectionTests.Sent(game, "battle/LoadEventRewards"));
+
+			// The service saying that no event runs: the how-to tab, without an error.
+			game.Answer("battle/LoadCurrentEvent", "{\"EventInfoBean\":null}");
+			Host.Tap(GameObject.Find("EventRankingManager/BackButton"));
+			game.Until(() => Application.loadedLevelName == "StageSelect000");
+			Host.Frames(3);
+			SceneManager2.instance.Load("Event");
+			game.Until(() => Application.loadedLevelName == "Event" && (m = (EventRankingManager)Object.FindObjectOfType(typeof(EventRankingManager))) != null && !m.howToFilter.activeSelf && !m.messageWindow.activeSelf);
+			Assert.Equal(-1, EventRankingManager.eventId);
+			Assert.False(m.informationWindow.activeSelf);
 		}
 	}
 
