@@ -1219,13 +1219,13 @@ public class StageSelectManager : MonoBehaviour
                 for (int i = 0; i < BonusStageIcon.BonusStageStage.Length; i++)
                 {
                     // A bonus stage opens when the stage just before iconNum equals a
-                    // BonusStageStage entry. openBonusStage is that entry's position, starting at
-                    // 1.
-                    if ((iconNum - 1) == BonusStageIcon.BonusStageStage[i])
+                    // BonusStageStage entry and this world shows its icon. openBonusStage is that
+                    // entry's position, starting at 1.
+                    if ((iconNum - 1) == BonusStageIcon.BonusStageStage[i] && BonusStageIconsAll.Exists(icon => icon.name == (i + 1).ToString("000")))
                     {
                         openBonusflg = true;
                         openBonusStage = i + 1;
-                        nextBonusStageIcon = BonusStageIconsAll[(openBonusStage - 1) % 100];
+                        nextBonusStageIcon = BonusStageIconsAll.Find(icon => icon.name == openBonusStage.ToString("000"));
 
                         if (!nextBonusStageIcon.lockIcon.gameObject.activeSelf)
                         {
@@ -1337,7 +1337,7 @@ public class StageSelectManager : MonoBehaviour
         Vector3 _originalStageIconSize = _stageIcon.sprite.transform.localScale;
         _stageIcon.sprite.transform.localScale = Vector3.zero;
 
-        iTween.ScaleTo(_stageIcon.sprite.gameObject, iTween.Hash("x", _originalStageIconSize.x, "y", _originalStageIconSize.y, "z", _originalStageIconSize.z, "time", 1.5f, "easetype", iTween.EaseType.easeOutBounce));
+        iTween.ScaleTo(_stageIcon.sprite.gameObject, iTween.Hash("x", _originalStageIconSize.x, "y", _originalStageIconSize.y, "z", _originalStageIconSize.z, "time", 1.5f, "oncomplete", "SetNextStageReadyWindow", "oncompletetarget", gameObject, "easetype", iTween.EaseType.easeOutBounce));
     }
 
     /// <summary>

@@ -171,6 +171,19 @@ public class StageSelectTests {
 			Assert.Equal(9, SaveData.instance.data.expenseStar);
 			Assert.Equal(5, SaveData.instance.data.chancePoint);
 			Assert.Equal(WorldManager.Mode.Bonus, WorldManager.worldMode);
+
+			// A clear that opens a bonus stage, in world 0 and in world 1: the bonus icon opens, then the next stage's ready window.
+			foreach (int stage in new[] { 3, 110 }) {
+				WorldManager.worldMode = WorldManager.Mode.Normal;
+				SaveData.instance.data.stageStars = Enumerable.Repeat(3, stage).ToList();
+				StageData.worldNumber = stage / 100;
+				WorldManager.SetStageNumber(stage + 1);
+				StageSelectManager.SetNextStageMotion();
+				Load(game);
+				StageSelectManager s = GameObject.Find("StageSelectManager").GetComponent<StageSelectManager>();
+				game.Until(() => s.readyWindow.openFlag);
+				Assert.False(s.animeFilter.activeSelf);
+			}
 		}
 	}
 
