@@ -59,7 +59,7 @@ public class EventRankingManager : MonoBehaviour
 	public GameObject touchFillter;
 
 	/// <summary>
-	/// Capped at 200 rows and lowered to the received list length; the cap is never raised back.
+	/// Caps the ranking at 200 rows; fewer are built when the received list is shorter.
 	/// </summary>
 	int rankMax = 200;
 
@@ -149,12 +149,13 @@ public class EventRankingManager : MonoBehaviour
 
 		// Guards against indexing past the received list when the server sends fewer than rankMax
 		// entries.
-		if (rankMax > rankList.EventUserRankDtoList.Length)
+		int rowMax = rankMax;
+		if (rowMax > rankList.EventUserRankDtoList.Length)
 		{
-			rankMax = rankList.EventUserRankDtoList.Length;
+			rowMax = rankList.EventUserRankDtoList.Length;
 		}
 
-		for (int i = 0; i < rankMax; i++)
+		for (int i = 0; i < rowMax; i++)
 		{
 			// Entries with zero stars are not shown.
 			if (rankList.EventUserRankDtoList[i].userValue == 0) continue;
@@ -173,7 +174,7 @@ public class EventRankingManager : MonoBehaviour
 			{
 				indexList[row].playerName.text = rankList.EventUserRankDtoList[i].userName;
 				// Rank text comes from the list position plus one, not from userRank.
-				indexList[row].rank.text = ((i + 1).ToString()) + "th";
+				indexList[row].rank.text = ((i + 1).ToString()) + ((i + 1) % 100 / 10 != 1 && (i + 1) % 10 >= 1 && (i + 1) % 10 <= 3 ? new[] { "st", "nd", "rd" }[(i + 1) % 10 - 1] : "th");
 				indexList[row].date.text = string.Empty;
 				indexList[row].point.text = "★" + (rankList.EventUserRankDtoList[i].userValue).ToString();
 				indexList[row].country.text = rankList.EventUserRankDtoList[i].countryCode;
@@ -302,8 +303,12 @@ public class EventRankingManager : MonoBehaviour
 	
 	private void LoadWebDataSuccess()
 	{
-		//受信データがない場合は、強引に落とす
-		if (operation.GetJson<RankList>() == null) return ;
+		//受信データがない場合は、失敗として扱う
+		if (operation.GetJson<RankList>() == null)
+		{
+			LoadWebDataFailure();
+			return ;
+		}
 		
 		rankList = operation.GetJson<RankList>();
 		
@@ -413,8 +418,12 @@ public class EventRankingManager : MonoBehaviour
 	
 	private void LoadWebDataInformationSuccess()
 	{
-		//受信データがない場合は、強引に落とす
-		if (operationInformation.GetJson<EventInformation>() == null) return ;
+		//受信データがない場合は、失敗として扱う
+		if (operationInformation.GetJson<EventInformation>() == null)
+		{
+			LoadWebDataInformationFailure();
+			return ;
+		}
 		
 		EventInfo = operationInformation.GetJson<EventInformation>();
 		
@@ -498,12 +507,16 @@ public class EventRankingManager : MonoBehaviour
 	private void LoadWebDataRewardSuccess()
 	{
 
-		//受信データがない場合は、強引に落とす
-		if (operationReward.GetJson<EventReward>() == null) return ;
+		//受信データがない場合は、失敗として扱う
+		if (operationReward.GetJson<EventReward>() == null)
+		{
+			LoadWebDataRewardFailure();
+			return ;
+		}
 		
 		eventReward = operationReward.GetJson<EventReward>();
 
-		operationInformation = null;
+		operationReward = null;
 
 		CloseMessageWindow();
 

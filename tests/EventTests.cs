@@ -111,7 +111,7 @@ public class EventTests {
 			Assert.False(m.messageWindow.activeSelf);
 			Assert.False(m.starFilter.activeSelf);
 			// Rows without stars are left out, and the next row takes their place.
-			Assert.Equal(new[] { "Hana/1th/★42/jp/200", "Sam/3th/★12/us/110" }, Rows<RankingIndex>(m.indexOriginal, r => r.playerName.text + "/" + r.rank.text + "/" + r.point.text + "/" + r.countrySprite.spriteName + "/" + r.transform.localPosition.y));
+			Assert.Equal(new[] { "Hana/1st/★42/jp/200", "Sam/3rd/★12/us/110" }, Rows<RankingIndex>(m.indexOriginal, r => r.playerName.text + "/" + r.rank.text + "/" + r.point.text + "/" + r.countrySprite.spriteName + "/" + r.transform.localPosition.y));
 
 			Host.Tap(GameObject.Find("HowToTab"));
 			game.Until(() => m.informationWindow.activeSelf);
