@@ -122,6 +122,8 @@ public class EventWindow : MonoBehaviour
 
     private JsonOperation operationCheckEvent;
 
+    private JsonOperation operationCheckEventDate;
+
     private bool eventOpenFlag;
 
     #endregion
@@ -609,18 +611,18 @@ public class EventWindow : MonoBehaviour
 
     private void LoadWebDateTime2()
     {
-        this.operation = JsonManager.Create("http://203.0.113.10:8080/jewels11web/rest/battle/loadDateTime", this.LoadWebDateTimeSuccess2, this.LoadWebDateTimeFailure2, "device_id", Global.deviceId);
-        this.operation.Start();
+        this.operationCheckEventDate = JsonManager.Create("http://203.0.113.10:8080/jewels11web/rest/battle/loadDateTime", this.LoadWebDateTimeSuccess2, this.LoadWebDateTimeFailure2, "device_id", Global.deviceId);
+        this.operationCheckEventDate.Start();
     }
 
     private void LoadWebDateTimeSuccess2()
     {
-        if (this.operation.GetJson<ServerDateTime>() == null)
+        if (this.operationCheckEventDate.GetJson<ServerDateTime>() == null)
         {
             this.SetEventNon();
             return;
         }
-        this.serverDateTime = this.operation.GetJson<ServerDateTime>();
+        this.serverDateTime = this.operationCheckEventDate.GetJson<ServerDateTime>();
 
         // Two windows are checked. The ttl times decide whether the event is playable; the event
         // times decide whether its row is listed at all.
@@ -675,11 +677,11 @@ public class EventWindow : MonoBehaviour
         {
             // On a boundary day the hour decides: before the start hour the event is not yet open,
             // and from the end hour on it is closed.
-            if (eventStartMine == int.Parse(this.serverDateTime.dt_d) && eventStartSec > int.Parse(this.serverDateTime.dt_h))
+            if (eventStartHour == int.Parse(this.serverDateTime.dt_M) && eventStartMine == int.Parse(this.serverDateTime.dt_d) && eventStartSec > int.Parse(this.serverDateTime.dt_h))
             {
                 return false;
             }
-            if (eventEndMine == int.Parse(this.serverDateTime.dt_d) && eventTimsUpSec <= int.Parse(this.serverDateTime.dt_h))
+            if (eventEndHour == int.Parse(this.serverDateTime.dt_M) && eventEndMine == int.Parse(this.serverDateTime.dt_d) && eventTimsUpSec <= int.Parse(this.serverDateTime.dt_h))
             {
                 return false;
             }
@@ -711,11 +713,11 @@ public class EventWindow : MonoBehaviour
 
         if (date >= eventDispStartDate && date <= eventDispEndDate)
         {
-            if (eventDispStartMine == int.Parse(this.serverDateTime.dt_d) && eventDispStartSec > int.Parse(this.serverDateTime.dt_h))
+            if (eventDispStartHour == int.Parse(this.serverDateTime.dt_M) && eventDispStartMine == int.Parse(this.serverDateTime.dt_d) && eventDispStartSec > int.Parse(this.serverDateTime.dt_h))
             {
                 return false;
             }
-            if (eventDispEndMine == int.Parse(this.serverDateTime.dt_d) && eventDispTimsUpSec <= int.Parse(this.serverDateTime.dt_h))
+            if (eventDispEndHour == int.Parse(this.serverDateTime.dt_M) && eventDispEndMine == int.Parse(this.serverDateTime.dt_d) && eventDispTimsUpSec <= int.Parse(this.serverDateTime.dt_h))
             {
                 return false;
             }
