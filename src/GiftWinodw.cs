@@ -221,7 +221,7 @@ public class GiftWinodw : MonoBehaviour
 
 	void UpdateDragCollider ()
 	{
-		dragCollider.transform.localScale = new Vector3(dragCollider.transform.localScale.x, indexHeight * indexList.Count, dragCollider.transform.localScale.x);
+		dragCollider.transform.localScale = new Vector3(dragCollider.transform.localScale.x, indexHeight * indexList.Count, dragCollider.transform.localScale.z);
 	}
 
 	void ClickOpenButton ()
