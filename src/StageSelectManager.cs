@@ -1893,22 +1893,22 @@ public class StageSelectManager : MonoBehaviour
 							if(stageIconsAll.Count == 0){
 								index = 0;
 							}else{
-								// A score becomes an icon index in this world. With 100 icons, 137
-								// maps to 37, and 200 maps to 0, which becomes 99, the last icon.
-								index = result.data[i].score % stageIconsAll.Count;
+								// A score becomes an icon index in this world of 100 stages: 137
+								// maps to 37, and 200 maps to 0, which becomes the last icon.
+								index = result.data[i].score % 100;
 								if(index == 0 && 1 <= result.data[i].score / stageIconsAll.Count){
 									index = stageIconsAll.Count - 1;
 								}
 							}
 							
 							if (index < stageIconsAll.Count && stageIconsAll [index] != null && !p.Texture.isBogus()) {
-								// Only scores inside the current world's range [w × count, (w + 1)
-								// × count) set an icon. Scores at or past stageTotal use the last
+								// Only scores inside the current world's range [w × 100, (w + 1)
+								// × 100) set an icon. Scores at or past stageTotal use the last
 								// stage's icon.
-								if (StageData.worldNumber * stageIconsAll.Count <= result.data[i].score &&
-								    result.data[i].score < (StageData.worldNumber + 1) * stageIconsAll.Count) {
+								if (StageData.worldNumber * 100 <= result.data[i].score &&
+								    result.data[i].score < (StageData.worldNumber + 1) * 100) {
 									if(StageData.stageTotal <= result.data[i].score){
-										stageIconsAll [(StageData.stageTotal - 1) % stageIconsAll.Count].SetFacebookIcon(p.Texture);
+										stageIconsAll [(StageData.stageTotal - 1) % 100].SetFacebookIcon(p.Texture);
 									}else{
 										stageIconsAll [index].SetFacebookIcon(p.Texture);
 									}
@@ -1931,16 +1931,16 @@ public class StageSelectManager : MonoBehaviour
 			if(stageIconsAll.Count == 0){
 				index = 0;
 			}else{
-				index = SaveData.instance.data.stageStars.Count % stageIconsAll.Count;
+				index = SaveData.instance.data.stageStars.Count % 100;
 				if(index == 0 && 1 <= SaveData.instance.data.stageStars.Count / stageIconsAll.Count){
 					index = stageIconsAll.Count - 1;
 				}
 			}
 			if (index < stageIconsAll.Count && stageIconsAll [index] != null && !p.Texture.isBogus()) {
-				if (StageData.worldNumber * stageIconsAll.Count <= SaveData.instance.data.stageStars.Count &&
-				    SaveData.instance.data.stageStars.Count < (StageData.worldNumber + 1) * stageIconsAll.Count) {
+				if (StageData.worldNumber * 100 <= SaveData.instance.data.stageStars.Count &&
+				    SaveData.instance.data.stageStars.Count < (StageData.worldNumber + 1) * 100) {
 					if(StageData.stageTotal <= SaveData.instance.data.stageStars.Count){
-						stageIconsAll [(StageData.stageTotal - 1) % stageIconsAll.Count].SetFacebookIcon(p.Texture);
+						stageIconsAll [(StageData.stageTotal - 1) % 100].SetFacebookIcon(p.Texture);
 					}else{
 						stageIconsAll [index].SetFacebookIcon(p.Texture);
 					}
