@@ -21,6 +21,8 @@ public class GameManager : MonoBehaviour
 
     private bool timeStopTemp;
 
+    private bool timeStopSaved;
+
     public TimeGauge timeGauge;
 
     public Score score;
@@ -91,8 +93,12 @@ public class GameManager : MonoBehaviour
         {
             this.blockManager.stopFlag = true;
             // The gauge's own stop state is saved so StopFinish restores it rather than always
-            // resuming. A second Stop before StopFinish overwrites the saved value with true.
-            this.timeStopTemp = this.timeGauge.stop;
+            // resuming. A second Stop before StopFinish keeps the first saved value.
+            if (!this.timeStopSaved)
+            {
+                this.timeStopTemp = this.timeGauge.stop;
+                this.timeStopSaved = true;
+            }
             this.timeGauge.stop = true;
         }
 
@@ -100,6 +106,7 @@ public class GameManager : MonoBehaviour
         {
             this.blockManager.stopFlag = false;
             this.timeGauge.stop = this.timeStopTemp;
+            this.timeStopSaved = false;
         }
 
         void OnApplicationPause()

@@ -312,12 +312,16 @@ public class StageTests {
 			Assert.True(expected > 0);
 			Assert.Equal(expected, m.score.currentValue);
 
+			// A running gauge stops, and runs again on resuming, however often Escape was pressed.
+			m.timeGauge.stop = false;
 			Host.PressKey(KeyCode.Escape);
 			Host.Frames(30);
 			Assert.True(b.stopFlag && m.timeGauge.stop);
 			Assert.Equal(1f, m.menuWindow.transform.localScale.y);
+			Host.PressKey(KeyCode.Escape);
+			Host.Frame();
 			Tap("ResumeButton");
-			Assert.False(b.stopFlag);
+			Assert.False(b.stopFlag || m.timeGauge.stop);
 		}
 	}
 
