@@ -444,13 +444,13 @@ public class MainManager : MonoBehaviour {
 				if(UnityEngine.Random.Range(0, 100) < ad.percentage) {
 					ObveZa.MonoBehaviour.Singleton.DontDestroySingleton<InterstitialAdManager>.Instance.AutoShowCreate();
 				}
-				else if (UnityEngine.Random.Range(0, 100 - ad.percentage) < MainManager.instance.GetAdFlag(7).percentage) {
+				else if (UnityEngine.Random.Range(0, 100 - ad.percentage) < (MainManager.instance.GetAdFlag(7)?.percentage ?? 0)) {
 					ExchangerPluginAndroid.ShowFullScreen (false, false);
 				}
-				else if (UnityEngine.Random.Range(0, 100 - ad.percentage - MainManager.instance.GetAdFlag(7).percentage) < MainManager.instance.GetAdFlag(10).percentage) {
+				else if (UnityEngine.Random.Range(0, 100 - ad.percentage - (MainManager.instance.GetAdFlag(7)?.percentage ?? 0)) < (MainManager.instance.GetAdFlag(10)?.percentage ?? 0)) {
 					AppExTradeManager.Show ();
 				}
-				else if (UnityEngine.Random.Range(0, 100 - ad.percentage - MainManager.instance.GetAdFlag(7).percentage - MainManager.instance.GetAdFlag(10).percentage) < MainManager.instance.GetAdFlag(26).percentage) {
+				else if (UnityEngine.Random.Range(0, 100 - ad.percentage - (MainManager.instance.GetAdFlag(7)?.percentage ?? 0) - (MainManager.instance.GetAdFlag(10)?.percentage ?? 0)) < (MainManager.instance.GetAdFlag(26)?.percentage ?? 0)) {
 					if (UserDataManager.GetCountry ().ToLower () == "jp") {
 						ImobileInterstitialAdManager.Create(true, false, true);
 					}

@@ -32,9 +32,11 @@ public class WebServiceTests {
 			Assert.Contains("InterstitialAdManager.AutoShowCreate", game.output.ToString());
 			Assert.False(Sent(game, "history/insertUserAction"));
 
-			// The next start sends the first login's action.
+			// The next start sends the first login's action; flag 1's draw missing, the absent flag 7 counts as 0.
+			game.Answer("user/loadAdStatus", Ads.Replace("100", "0").Replace("more.test", "more2.test"));
 			game.Restart();
 			game.Until(() => Sent(game, "history/insertUserAction device_id=dev-7&action_category=0"));
+			game.Until(() => TitleManager.moreUrl == "http://more2.test/");
 			Host.Frames(2);
 			Assert.Equal(2, SaveData.instance.data.loginTotal);
 
