@@ -92,29 +92,29 @@ public class ResultWindow : MonoBehaviour {
 					DontDestroySingleton<InterstitialAdManager>.Instance.AutoShowCreate();
 				} else {
 					per = Random.Range (0, 100 - adData.percentage)  ;
-					int percentage = MainManager.instance.GetAdFlag(9).percentage ;
+					int percentage = MainManager.instance.GetAdFlag(9)?.percentage ?? 0 ;
 
 					if (per < percentage) {
 						ExchangerPluginAndroid.ShowFullScreen (false, false);
 					} else {
 					
-						percentage = MainManager.instance.GetAdFlag(11).percentage ;
+						percentage = MainManager.instance.GetAdFlag(11)?.percentage ?? 0 ;
 
 
 						// Each later draw narrows its range by every earlier percentage. With 5, 9
 						// and 11 at 30, 20 and 10, this range is 0-49 and the next one is 0-39.
 						per = Random.Range (0, 100 
 							- adData.percentage 
-							- MainManager.instance.GetAdFlag(9).percentage)  ;
+							- (MainManager.instance.GetAdFlag(9)?.percentage ?? 0))  ;
 						if (per < percentage) {
 							AppExTradeManager.Show ();
 						} else {
-							percentage = MainManager.instance.GetAdFlag(25).percentage ;
+							percentage = MainManager.instance.GetAdFlag(25)?.percentage ?? 0 ;
 
 							per = Random.Range (0, 100 
 								- adData.percentage 
-								- MainManager.instance.GetAdFlag(9).percentage
-							    - MainManager.instance.GetAdFlag(11).percentage) ;
+								- (MainManager.instance.GetAdFlag(9)?.percentage ?? 0)
+							    - (MainManager.instance.GetAdFlag(11)?.percentage ?? 0)) ;
 							if (per < percentage) {
 								// For flag 25, players in Japan get the
 								// ImobileInterstitialAdManager ad; elsewhere state01 chooses it: 1

@@ -207,6 +207,8 @@ public class StageTests {
 	[Fact]
 	public void OutOfMovesTheContinueWindowOpensThenTheGameOver() {
 		using (TestGame game = new TestGame()) {
+			// The result's ad draws: flag 5 misses, the absent flag 9 counts as 0.
+			game.Answer("user/loadAdStatus", "{\"adList\":[{\"id\":5,\"percentage\":0}]}");
 			StageModeManager m = Play(game, 4, WorldManager.Mode.Difficult);
 			// The last move is taken.
 			m.restTouch = 1;
