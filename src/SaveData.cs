@@ -283,10 +283,10 @@ public class SaveData : MonoBehaviour {
 				oRMAccess.UpdateDataStr ((int)index, instance.data.userName);
 				break;
 			case SaveData.tbl_data_str_index.playTime:
-				oRMAccess.UpdateDataStr ((int)index, instance.data.playTime.ToString());
+				oRMAccess.UpdateDataStr ((int)index, instance.data.playTime.ToString(System.Globalization.CultureInfo.InvariantCulture));
 				break;
 			case SaveData.tbl_data_str_index.addChanceTimer:
-				oRMAccess.UpdateDataStr ((int)index, instance.data.addChanceTimer.ToString());
+				oRMAccess.UpdateDataStr ((int)index, instance.data.addChanceTimer.ToString(System.Globalization.CultureInfo.InvariantCulture));
 				break;
 			case SaveData.tbl_data_str_index.logoutTime:
 				// The current time in ticks is written here, not data.logoutTime.
@@ -429,10 +429,10 @@ public class SaveData : MonoBehaviour {
 				break;
 			case (int)SaveData.tbl_data_str_index.playTime:
 				// Parse throws on empty or malformed text, which stops the rest of the load.
-				saveData.playTime = double.Parse (datas_string [index].Data);
+				saveData.playTime = double.Parse (datas_string [index].Data, System.Globalization.CultureInfo.InvariantCulture);
 				break;
 			case (int)SaveData.tbl_data_str_index.addChanceTimer:
-				saveData.addChanceTimer = float.Parse (datas_string [index].Data);
+				saveData.addChanceTimer = float.Parse (datas_string [index].Data, System.Globalization.CultureInfo.InvariantCulture);
 				break;
 			case (int)SaveData.tbl_data_str_index.logoutTime:
 				saveData.logoutTime = long.Parse (datas_string [index].Data);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -33,6 +34,17 @@ public class SaveDataTests {
 			ORMAccess orm = SaveData.instance.oRMAccess;
 			Assert.Equal(new[] { 0, 1, -3 }, new[] { orm.GetDataInt(9).Data, orm.GetDataInt(10).Data, orm.GetDataInt(19).Data });
 			Assert.InRange(d.logoutTime, before, DateTime.Now.Ticks);
+
+			// Loaded again in a locale with a comma decimal separator (the quit writes nothing), the numbers stay.
+			MainManager.instance.debugFlag = true;
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			try {
+				game.Restart();
+			} finally {
+				CultureInfo.CurrentCulture = culture;
+			}
+			Assert.Equal(new object[] { 123.5, 42.25f }, new object[] { SaveData.instance.data.playTime, SaveData.instance.data.addChanceTimer });
 		}
 	}
 
