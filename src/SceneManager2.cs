@@ -20,10 +20,10 @@ public class SceneManager2 : MonoBehaviour {
 
 	void Awake () 
 	{
-		// A second copy destroys only this component, not its game object, so a duplicate object
-		// can remain in the new scene.
+		// A second copy destroys its game object, with its fade panel, so no duplicate remains in
+		// the new scene.
 		if( instance != null ){
-			Destroy( this );
+			Destroy( gameObject );
 			return;
 		}
 		

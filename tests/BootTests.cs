@@ -20,6 +20,12 @@ public class BootTests {
 			Host.Frames(30);
 			Assert.Equal("Title", Application.loadedLevelName);
 			Assert.Equal(0f, fade.alpha);
+
+			// A scene holding the manager again: the copy goes with its object and fade panel.
+			SceneManager2 copy = Host.Build<SceneManager2>("SceneManager2Copy");
+			Host.Frame();
+			Assert.True(GameObject.Find("SceneManager2Copy") == null && copy.fadeSprite == null);
+			Assert.True(fade == SceneManager2.instance.fadeSprite && fade != null);
 		}
 	}
 
