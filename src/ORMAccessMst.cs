@@ -39,9 +39,10 @@ public class ORMAccessMst : MonoBehaviour {
 		
 		if(PlayerPrefs.GetInt("DBVer", 1) < DBver)	// 通常時はこれに引っかからず通る。
 		{
-			PlayerPrefs.SetInt("DBVer", DBver);		// マスターデータベースのバージョンセット
 			string FilePath = Application.persistentDataPath + "/" + this.database.name + FileUnit;
-			FileCopy(FilePath, this.database.bytes);
+			if(FileCopy(FilePath, this.database.bytes)) {
+				PlayerPrefs.SetInt("DBVer", DBver);		// マスターデータベースのバージョンセット
+			}
 		}
     }
 	
@@ -85,18 +86,20 @@ public class ORMAccessMst : MonoBehaviour {
 		return null;
 	}
 
-	public void FileCopy(string path, byte[] bytes)
+	public bool FileCopy(string path, byte[] bytes)
 	{
 		try{     
 
-					System.IO.FileStream fileStream = new System.IO.FileStream(path, System.IO.FileMode.Create, System.IO.FileAccess.Write);
+					using System.IO.FileStream fileStream = new System.IO.FileStream(path, System.IO.FileMode.Create, System.IO.FileAccess.Write);
 					fileStream.Write(bytes, 0, bytes.Length);
 					fileStream.Close();
+					return true;
 		} 
 		catch(System.Exception e)
 		{
 			Debug.Log(e);
 			Debug.Log("データベース読み込み失敗");
+			return false;
 		}
 	}
 }

@@ -110,6 +110,11 @@ public class SaveDataTests {
 			game.Restart();
 			Assert.Empty(SaveData.instance.oRMAccessMst.GetCollectionMstType(3));
 			PlayerPrefs.SetInt("DBVer", 4);
+			// A copy that can't write (the file held by another) leaves the version older, so the next start copies.
+			using (new FileStream(Path.Combine(game.dataPath, "master.bytes"), FileMode.Open, FileAccess.Read, FileShare.None)) {
+				game.Restart();
+			}
+			Assert.Equal(4, PlayerPrefs.GetInt("DBVer"));
 			game.Restart();
 			Assert.Equal(16, SaveData.instance.oRMAccessMst.GetCollectionMstType(3).Count);
 			Assert.Equal(5, PlayerPrefs.GetInt("DBVer"));
