@@ -1749,7 +1749,9 @@ public class StageModeManager : GameManager
 	//履歴ミッションを確認
 	private void CheckHistory()
 	{
-		if(WorldManager.worldMode == WorldManager.Mode.Normal)
+		if(WorldManager.worldMode == WorldManager.Mode.Normal &&
+		   MainManager.instance.saveData.oRMAccess != null &&
+		   MainManager.instance.saveData.oRMAccess.dbManager != null)
 		{
 			Mst_Collection mst_Collection = MainManager.instance.saveData.oRMAccessMst.GetCollectionMstStage(WorldManager.GetStageNumber());
 			if(mst_Collection != null)

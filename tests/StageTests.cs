@@ -373,6 +373,8 @@ public class StageTests {
 			m = Play(game, 12);
 			Finish(m);
 			Assert.True(m.blockManager.colorReleaseCounts[0] >= 10);
+			// The save database no longer connected: the game over is recorded all the same.
+			SaveData.instance.oRMAccess.dbManager = null;
 			Tap("GameOverButton");
 			Assert.Equal(5, Category(game, 12));
 			Assert.False(m.collectionGetWindow.gameObject.activeSelf);
