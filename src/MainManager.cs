@@ -244,6 +244,8 @@ public class MainManager : MonoBehaviour {
 
 			InitChancePoint();
 
+			InitStagePlayLockTimer();
+
 			InitNotification();
 		}
 	}

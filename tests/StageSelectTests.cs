@@ -202,6 +202,12 @@ public class StageSelectTests {
 			Host.Frames(60);
 			Assert.Equal(lives, SaveData.instance.data.chancePoint);
 			Assert.Equal("StageSelect000", Application.loadedLevelName);
+			// An hour in the background counts, as it does for the life timer.
+			float timer = SaveData.instance.data.playLockTimer;
+			Program.Run("pause");
+			SaveData.instance.data.logoutTime -= 3600L * 10000000;
+			Program.Run("resume");
+			Assert.InRange(SaveData.instance.data.playLockTimer, timer - 3601, timer - 3599);
 
 			// A coin opens it at once.
 			Tap("UnlockButton");
