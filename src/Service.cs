@@ -16,8 +16,8 @@ public static class Service {
 		);
 	}
 	/// <summary>
-	/// Numeric values go out as strings through ToString, which uses the current culture, so
-	/// playTime's decimal separator follows the device locale.
+	/// Numeric values go out as strings through ToString; playTime in the invariant culture, so
+	/// its decimal separator is a point whatever the device locale.
 	/// </summary>
 	public static JsonOperation UpdateUserStatus(
 		string deviceId, string country, string userName, int stage, double playTime, int difficult, int star, string appVer,
@@ -28,7 +28,7 @@ public static class Service {
 				"country_code", country,
 				"user_name", userName,
 				"user_state01", stage.ToString(),
-				"user_state02", playTime.ToString(),
+				"user_state02", playTime.ToString(System.Globalization.CultureInfo.InvariantCulture),
 				"user_state03", difficult.ToString(),
 				"user_state04", star.ToString(),
 				"app_ver", appVer
