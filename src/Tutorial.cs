@@ -295,6 +295,6 @@ public class Tutorial : MonoBehaviour
 		public void OpenTutorialCollection ()
 		{
 				messageWindow.openFlag = true;
-				messageWindow.text = (Global.country == "JP") ? "石版を手に入れましたね" : "Let's break the block next to the enemy.";
+				messageWindow.text = (Global.country == "JP") ? "石版を手に入れましたね" : "You got a stone tablet.";
 		}
 }
