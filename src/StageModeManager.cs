@@ -1412,7 +1412,7 @@ public class StageModeManager : GameManager
 			//タイマーを進める
 			wakuTimer += Time.deltaTime;
 			
-			if(wakuTimer > starDiray)
+			if(wakuTimer > particleDiray)
 			{
 				//パーティクルをアクティブにする
 				starWaku.SetActive(true);
