@@ -238,7 +238,7 @@ public class BuyDiamondWindow : MonoBehaviour
 	{
 		JsonOperation operation = null;
 		operation = JsonManager.Create (
-			"http://203.0.113.10:8080/jewels11web/rest/history/insertUserItems",
+			"https://203.0.113.10:8080/jewels11web/rest/history/insertUserItems",
 			SendPurchaseDataSuccess,
 			SendPurchaseDataFailure,
 			"device_id", Global.deviceId,

@@ -289,7 +289,7 @@ public class EventRankingManager : MonoBehaviour
 		}
 		
 		operation = JsonManager.Create(
-			"http://203.0.113.10:8080/jewels11web/rest/battle/LoadEventUserRank",
+			"https://203.0.113.10:8080/jewels11web/rest/battle/LoadEventUserRank",
 			LoadWebDataSuccess,
 			LoadWebDataFailure,
 			"device_id", Global.deviceId,
@@ -407,7 +407,7 @@ public class EventRankingManager : MonoBehaviour
 	private void LoadWebDataInformation()
 	{
 		operationInformation = JsonManager.Create(
-			"http://203.0.113.10:8080/jewels11web/rest/battle/LoadCurrentEvent",
+			"https://203.0.113.10:8080/jewels11web/rest/battle/LoadCurrentEvent",
 			LoadWebDataInformationSuccess,
 			LoadWebDataInformationFailure,
 			"device_id", Global.deviceId);
@@ -494,7 +494,7 @@ public class EventRankingManager : MonoBehaviour
 		rewardIndexList.Clear();
 
 		operationReward = JsonManager.Create(
-			"http://203.0.113.10:8080/jewels11web/rest/battle/LoadEventRewards",
+			"https://203.0.113.10:8080/jewels11web/rest/battle/LoadEventRewards",
 			LoadWebDataRewardSuccess,
 			LoadWebDataRewardFailure,
 			"device_id", Global.deviceId,
@@ -628,7 +628,7 @@ public class EventRankingManager : MonoBehaviour
 	public void CheckEvent()
 	{
 		operationCheckEvent = JsonManager.Create(
-			"http://203.0.113.10:8080/jewels11web/rest/battle/LoadCurrentEvent",
+			"https://203.0.113.10:8080/jewels11web/rest/battle/LoadCurrentEvent",
 			CheckEventSuccess,
 			CheckEventFailure,
 			"device_id", Global.deviceId);

@@ -63,7 +63,7 @@ public class GiftWinodw : MonoBehaviour
 		draggablePanel.transform.localPosition = draggablePanelDefaultPosition;
 		draggablePanel.clipRange = draggablePanelDefaultClipRange;
 
-		jsonOperation = JsonManager.Create("http://203.0.113.10:8080/jewels11web/rest/user/requestPresentList",
+		jsonOperation = JsonManager.Create("https://203.0.113.10:8080/jewels11web/rest/user/requestPresentList",
 			new System.Action(GetListSuccess),
 			new string[] {
 				"device_id", Global.deviceId
@@ -116,7 +116,7 @@ public class GiftWinodw : MonoBehaviour
 		draggablePanel.transform.localPosition = draggablePanelDefaultPosition;
 		draggablePanel.clipRange = draggablePanelDefaultClipRange;
 
-		jsonOperation = JsonManager.Create("http://203.0.113.10:8080/jewels11web/rest/user/requestPresentHistory",
+		jsonOperation = JsonManager.Create("https://203.0.113.10:8080/jewels11web/rest/user/requestPresentHistory",
 			new System.Action(GetHistorySuccess),
 			new string[] {
 				"device_id", Global.deviceId

@@ -370,7 +370,7 @@ public class MainManager : MonoBehaviour {
 			return;
 		}
 
-		userStatusOperation	= JsonManager.Create("http://203.0.113.10:8080/jewels11web/rest/user/updateUserStatus", 
+		userStatusOperation	= JsonManager.Create("https://203.0.113.10:8080/jewels11web/rest/user/updateUserStatus", 
 														SaveUserStatusFinish, 
 														SaveUserStatusFailure,
 														"device_id", Global.deviceId, 
@@ -419,7 +419,7 @@ public class MainManager : MonoBehaviour {
 	#region 広告管理
 	void InitAdvertisement() {
 
-		adStatusOperation	= JsonManager.Create("http://203.0.113.10:8080/jewels11web/rest/user/loadAdStatus", 
+		adStatusOperation	= JsonManager.Create("https://203.0.113.10:8080/jewels11web/rest/user/loadAdStatus", 
 													LoadAdvertisementFlagSuccess, 
 													LoadAdvertisementFlagFailure,
 										            "device_id", Global.deviceId, 
@@ -537,7 +537,7 @@ public class MainManager : MonoBehaviour {
 		
 		//初回ログイン
 		if(SaveData.instance.data.loginTotal == 1) {
-			firstLoginOperation	= JsonManager.Create("http://203.0.113.10:8080/jewels11web/rest/history/insertUserAction", 
+			firstLoginOperation	= JsonManager.Create("https://203.0.113.10:8080/jewels11web/rest/history/insertUserAction", 
 														"device_id", Global.deviceId,
 														"action_category", "0");
 			firstLoginOperation.Start();
@@ -565,7 +565,7 @@ public class MainManager : MonoBehaviour {
 		SaveData.instance.Save();
 
 		//最後にログインした時間を保存する。
-		userLoginOperation	= JsonManager.Create("http://203.0.113.10:8080/jewels11web/rest/history/insertUserLogin", 
+		userLoginOperation	= JsonManager.Create("https://203.0.113.10:8080/jewels11web/rest/history/insertUserLogin", 
 													SaveUserLoginSuccess,
 													SaveUserLoginFailure,
 													"device_id", Global.deviceId,
@@ -601,7 +601,7 @@ public class MainManager : MonoBehaviour {
 		incentiveMessageEndFlags[dispType] = true;
 		
 		incentiveDispType = dispType;
-		incentiveFlagOperation	= JsonManager.Create("http://203.0.113.10:8080/jewels11web/rest/user/loadIncentiveFlgResource", 
+		incentiveFlagOperation	= JsonManager.Create("https://203.0.113.10:8080/jewels11web/rest/user/loadIncentiveFlgResource", 
 														LoadIncentiveFlagSuccess,
 														LoadIncentiveFlagFailure,
 														"device_id", Global.deviceId, 
@@ -878,7 +878,7 @@ public class MainManager : MonoBehaviour {
 				SaveData.instance.data.playLockTimer = -1;
 				SaveData.instance.data.playLockStage += 50;
 				if (MainManager.sendTimePlayUnlockFlag == false) {
-					JsonOperation operation = JsonManager.Create("http://203.0.113.10:8080/jewels11web/rest/history/insertUserAction", 
+					JsonOperation operation = JsonManager.Create("https://203.0.113.10:8080/jewels11web/rest/history/insertUserAction", 
 			                                "device_id", Global.deviceId,
 			                                "action_state01", ""+SaveData.instance.data.stageStars.Count,
 			                                "action_category", "7",

@@ -918,7 +918,7 @@ public class StageSelectManager : MonoBehaviour
                 SaveData.instance.data.playLockStage += difficultUnlockStage;
 				SaveData.instance.data.playLockTimer = -1;
 				// 開放したログを書いておく
-                ObveZa.MonoBehaviour.WWW.Json.JsonOperation operation = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create("http://203.0.113.10:8080/jewels11web/rest/history/insertUserAction", new string[] { "device_id", Global.deviceId, "action_state01", "" + SaveData.instance.data.stageStars.Count, "action_category", "8", "app_ver", "3"});
+                ObveZa.MonoBehaviour.WWW.Json.JsonOperation operation = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create("https://203.0.113.10:8080/jewels11web/rest/history/insertUserAction", new string[] { "device_id", Global.deviceId, "action_state01", "" + SaveData.instance.data.stageStars.Count, "action_category", "8", "app_ver", "3"});
                 operation.Start();
             }
         }
@@ -1513,7 +1513,7 @@ public class StageSelectManager : MonoBehaviour
     private void InitFriend()
     {
         // API取得
-        operation = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create("http://203.0.113.10:8080/jewels11web/rest/user/loadStageUser",
+        operation = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create("https://203.0.113.10:8080/jewels11web/rest/user/loadStageUser",
                                                                     new System.Action(friendSuccess),
                                                                     new System.Action(friendFailed),
                                                                     new string[] { "device_id", Global.deviceId });
@@ -1721,7 +1721,7 @@ public class StageSelectManager : MonoBehaviour
     private void EnterIcon()
     {
         ObveZa.MonoBehaviour.WWW.Json.JsonOperation operation = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create(
-                        "http://203.0.113.10:8080/jewels11web/rest/user/updateUserStatus",
+                        "https://203.0.113.10:8080/jewels11web/rest/user/updateUserStatus",
                         new System.Action(SaveUserStatusFinish),
                         new string[] { 
                                 "device_id", Global.deviceId,

@@ -5,7 +5,7 @@ namespace ObveZa.MonoBehaviour.WWW.Json
     /// together, and the constants are baked into any assembly that uses them.
     /// </summary>
     public static class URL {
-        public const string Main = "http://203.0.113.10:8080/jewels11web/rest";
+        public const string Main = "https://203.0.113.10:8080/jewels11web/rest";
         public const string UpdateUserStatus = Main + "/user/updateUserStatus";
         public const string InsertUserScore = Main + "/battle/insertUserScore";
         public const string LoadRankingList = Main + "/battle/loadRankingList";
