@@ -1,5 +1,6 @@
 // Stand-in for the engine's UnityEngine.WWW: real HTTP. A request whose host is not this machine goes to the
-// address of the host's setting (the game server stand-in); the code's fixed address is never called.
+// address of the host's setting (the game server stand-in), over plain HTTP whatever its scheme; the code's fixed
+// address is never called.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
