@@ -174,7 +174,13 @@ public class EventRankingManager : MonoBehaviour
 			{
 				indexList[row].playerName.text = rankList.EventUserRankDtoList[i].userName;
 				// Rank text comes from the list position plus one, not from userRank.
-				indexList[row].rank.text = ((i + 1).ToString()) + ((i + 1) % 100 / 10 != 1 && (i + 1) % 10 >= 1 && (i + 1) % 10 <= 3 ? new[] { "st", "nd", "rd" }[(i + 1) % 10 - 1] : "th");
+				// 1st, 2nd, 3rd, 4th ...; 11th to 13th take th.
+				string suffix = "th";
+				if ((i + 1) % 100 / 10 != 1 && (i + 1) % 10 >= 1 && (i + 1) % 10 <= 3)
+				{
+					suffix = new string[] { "st", "nd", "rd" }[(i + 1) % 10 - 1];
+				}
+				indexList[row].rank.text = ((i + 1).ToString()) + suffix;
 				indexList[row].date.text = string.Empty;
 				indexList[row].point.text = "★" + (rankList.EventUserRankDtoList[i].userValue).ToString();
 				indexList[row].country.text = rankList.EventUserRankDtoList[i].countryCode;
