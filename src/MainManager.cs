@@ -178,7 +178,7 @@ public class MainManager : MonoBehaviour {
 		
 		InitPlayTime();
 		
-		InitInformationDailog ();
+		InitInformationDialog ();
 		
 		OpenInformationDialog(3);
 
@@ -585,7 +585,7 @@ public class MainManager : MonoBehaviour {
 
 	#region お知らせダイアログ管理
 	
-	void InitInformationDailog() {
+	void InitInformationDialog() {
 		
 		positivePos = informationDialogPositiveObject.transform.localPosition;
 		negativePos = informationDialogNegativeObject.transform.localPosition;;

@@ -189,7 +189,7 @@ public class StageModeManager : GameManager
 	//色の残り総数
 	[HideInInspector]public List<int> colorRestTotals = new List<int>();
 	//星リスト
-	private List<GameObject> startList = new List<GameObject>();
+	private List<GameObject> starList = new List<GameObject>();
 
 	//次のステージへ移行フラグ
 	public static bool firstClearFlag = false;
@@ -1362,17 +1362,17 @@ public class StageModeManager : GameManager
 		if(starWaku.activeSelf){starWaku.SetActive(false);}
 		for(int ii = 0; ii < 3; ++ii)
 		{
-			startList.Add(Instantiate(starBase) as GameObject);
+			starList.Add(Instantiate(starBase) as GameObject);
 			pos = starBase.transform.localPosition;
 			// Offsets the three stars by the template's x: ii 0 keeps x, 1 puts it at 0, 2 mirrors
 			// to -x.
 			pos.x *= 1 - ii;
-			startList[ii].transform.parent = starBase.transform.parent;
-			startList[ii].transform.localScale = starBase.transform.localScale;
-			startList[ii].transform.localRotation = starBase.transform.localRotation;
-			startList[ii].transform.localPosition = pos;
+			starList[ii].transform.parent = starBase.transform.parent;
+			starList[ii].transform.localScale = starBase.transform.localScale;
+			starList[ii].transform.localRotation = starBase.transform.localRotation;
+			starList[ii].transform.localPosition = pos;
 			
-			startList[ii].name = "star_" + (ii + 1);
+			starList[ii].name = "star_" + (ii + 1);
 		}
 	}
 	
@@ -1391,16 +1391,16 @@ public class StageModeManager : GameManager
 			
 			if(starTimer > starDiray)
 			{
-				if(startList[starCount].activeSelf == false)
+				if(starList[starCount].activeSelf == false)
 				{
 					//星をアクティブにする
-					startList[starCount].SetActive(true);
+					starList[starCount].SetActive(true);
 				}
 				
 				if(SaveData.instance.data.muteFlag == false)
 				{
 					//音を再生
-					startList[starCount].GetComponentInChildren<AudioSource>().Play();
+					starList[starCount].GetComponentInChildren<AudioSource>().Play();
 				}
 				starCount ++;
 				starTimer = 0;	

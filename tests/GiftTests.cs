@@ -12,7 +12,7 @@ public class GiftTests {
 	static List<GiftIndex> Open(TestGame game, string list) {
 		game.Answer("user/requestPresentList", "{\"present_list\":[" + list + "]}");
 		game.Until(() => Application.loadedLevelName == "Title");
-		GiftWinodw gift = Scenes.BuildGiftWindow(null);
+		GiftWindow gift = Scenes.BuildGiftWindow(null);
 		Transform panel = gift.draggablePanel.transform;
 		// The list is read at the start, and again when the box is opened.
 		game.Until(() => panel.childCount > 2);

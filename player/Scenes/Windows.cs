@@ -12,8 +12,8 @@ public static partial class Scenes {
 	/// The gift box: its open button with the NEW label, and the window with the gift and record tabs and the list's
 	/// entry template, whose Get button takes the present.
 	/// </summary>
-	public static GiftWinodw BuildGiftWindow(Transform parent) {
-		return Host.Build<GiftWinodw>("GiftWindow", parent, g => {
+	public static GiftWindow BuildGiftWindow(Transform parent) {
+		return Host.Build<GiftWindow>("GiftWindow", parent, g => {
 			GameObject go = g.gameObject;
 			MessageWindow window = Host.Build<MessageWindow>("GiftBox", g.transform);
 			g.openButton = TouchButton("GiftButton", g.transform, window.gameObject, "Open").gameObject;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using ObveZa.MonoBehaviour.WWW.Json;
 
-public class GiftWinodw : MonoBehaviour
+public class GiftWindow : MonoBehaviour
 {
 	const float indexHeight = 105f;
 

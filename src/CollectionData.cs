@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class CorllectionData : MonoBehaviour
+public class CollectionData : MonoBehaviour
 {
 
 	// Use this for initialization
