@@ -238,7 +238,7 @@ public class BuyDiamondWindow : MonoBehaviour
 	{
 		JsonOperation operation = null;
 		operation = JsonManager.Create (
-			"https://203.0.113.10:8080/jewels11web/rest/history/insertUserItems",
+			URL.InsertUserItems,
 			SendPurchaseDataSuccess,
 			SendPurchaseDataFailure,
 			"device_id", Global.deviceId,

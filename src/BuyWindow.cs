@@ -243,7 +243,7 @@ public class BuyWindow : MonoBehaviour
     public void SendPurchaseData(int itemCategory, int itemRank, int itemBefore, int itemAfter, int cashValue)
     {
         purchaseOperation = JsonManager.Create(
-            "https://203.0.113.10:8080/jewels11web/rest/history/insertUserPurchase",
+            URL.InsertUserPurchase,
             SendPurchaseDataSuccess,
             SendPurchaseDataFailure,
             "device_id", Global.deviceId,

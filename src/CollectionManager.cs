@@ -295,7 +295,7 @@ public class CollectionManager : MonoBehaviour
 	void EnterIcon()
 	{
 		JsonOperation json = JsonManager.Create(
-			"https://203.0.113.10:8080/jewels11web/rest/user/updateUserStatus",
+			URL.UpdateUserStatus,
 			SaveUserStatusFinish,
 			SaveUserStatusFinish,
 			"device_id", Global.deviceId,
@@ -344,7 +344,7 @@ public class CollectionManager : MonoBehaviour
 	void SendResistered_id()
 	{
 		operation = JsonManager.Create(
-			"https://203.0.113.10:8080/jewels11web/rest/user/sendUserInvitation",
+			URL.SendUserInvitation,
 			SendResistered_idFinish, SendResistered_idFaild,
 			"device_id", Global.deviceId,
 			"resistered_id", inputResistered_id.text);

@@ -295,7 +295,7 @@ public class EventRankingManager : MonoBehaviour
 		}
 		
 		operation = JsonManager.Create(
-			"https://203.0.113.10:8080/jewels11web/rest/battle/LoadEventUserRank",
+			URL.LoadEventUserRank,
 			LoadWebDataSuccess,
 			LoadWebDataFailure,
 			"device_id", Global.deviceId,
@@ -413,7 +413,7 @@ public class EventRankingManager : MonoBehaviour
 	private void LoadWebDataInformation()
 	{
 		operationInformation = JsonManager.Create(
-			"https://203.0.113.10:8080/jewels11web/rest/battle/LoadCurrentEvent",
+			URL.LoadCurrentEvent,
 			LoadWebDataInformationSuccess,
 			LoadWebDataInformationFailure,
 			"device_id", Global.deviceId);
@@ -500,7 +500,7 @@ public class EventRankingManager : MonoBehaviour
 		rewardIndexList.Clear();
 
 		operationReward = JsonManager.Create(
-			"https://203.0.113.10:8080/jewels11web/rest/battle/LoadEventRewards",
+			URL.LoadEventRewards,
 			LoadWebDataRewardSuccess,
 			LoadWebDataRewardFailure,
 			"device_id", Global.deviceId,
@@ -634,7 +634,7 @@ public class EventRankingManager : MonoBehaviour
 	public void CheckEvent()
 	{
 		operationCheckEvent = JsonManager.Create(
-			"https://203.0.113.10:8080/jewels11web/rest/battle/LoadCurrentEvent",
+			URL.LoadCurrentEvent,
 			CheckEventSuccess,
 			CheckEventFailure,
 			"device_id", Global.deviceId);

@@ -513,7 +513,7 @@ public class EventWindow : MonoBehaviour
     private void LoadWebDateTime()
     {
         // A failed request is ignored in LoadWebDateTimeFailure, so the window then never opens.
-        this.operation = JsonManager.Create("https://203.0.113.10:8080/jewels11web/rest/battle/loadDateTime", this.LoadWebDateTimeSuccess, this.LoadWebDateTimeFailure, "device_id", Global.deviceId);
+        this.operation = JsonManager.Create(URL.LoadDateTime, this.LoadWebDateTimeSuccess, this.LoadWebDateTimeFailure, "device_id", Global.deviceId);
         this.operation.Start();
     }
 
@@ -543,7 +543,7 @@ public class EventWindow : MonoBehaviour
     /// </summary>
     public static void SaveUserEventData(int starNum)
     {
-        userStatusOperation = JsonManager.Create("https://203.0.113.10:8080/jewels11web/rest/battle/insertEventUserScore",
+        userStatusOperation = JsonManager.Create(URL.InsertEventUserScore,
                                                                SaveUserEventDataSuccess,
                                                                "device_id", Global.deviceId,
                                                                "user_value01", "0",
@@ -564,7 +564,7 @@ public class EventWindow : MonoBehaviour
     {
         // Start of the event chain: event info, then server date (LoadWebDateTime2), then the open
         // and display checks.
-        this.operationCheckEvent = JsonManager.Create("https://203.0.113.10:8080/jewels11web/rest/battle/LoadCurrentEvent", this.CheckEventSuccess, this.CheckEventFailure, "device_id", Global.deviceId);
+        this.operationCheckEvent = JsonManager.Create(URL.LoadCurrentEvent, this.CheckEventSuccess, this.CheckEventFailure, "device_id", Global.deviceId);
         this.operationCheckEvent.Start();
     }
 
@@ -611,7 +611,7 @@ public class EventWindow : MonoBehaviour
 
     private void LoadWebDateTime2()
     {
-        this.operationCheckEventDate = JsonManager.Create("https://203.0.113.10:8080/jewels11web/rest/battle/loadDateTime", this.LoadWebDateTimeSuccess2, this.LoadWebDateTimeFailure2, "device_id", Global.deviceId);
+        this.operationCheckEventDate = JsonManager.Create(URL.LoadDateTime, this.LoadWebDateTimeSuccess2, this.LoadWebDateTimeFailure2, "device_id", Global.deviceId);
         this.operationCheckEventDate.Start();
     }
 

@@ -51,7 +51,7 @@ public class GameManager : MonoBehaviour
         this.InitWindow();
         this.InitBlockReleaseBonus();
         this.InitAdmob();
-        MainManager.instance.OpenInformationDialog(1);
+        MainManager.instance.OpenInformationDialog((int)MainManager.IncentiveParamsType.StageStartRate);
     }
 
     protected void Update()

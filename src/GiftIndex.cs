@@ -105,7 +105,7 @@ public class GiftIndex : MonoBehaviour {
 		}
 
 		jsonOperation = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create(
-			"https://203.0.113.10:8080/jewels11web/rest/user/requestPresentItem",
+			ObveZa.MonoBehaviour.WWW.Json.URL.RequestPresentItem,
 			new string[] {
 				"device_id", Global.deviceId,
 				"present_id", id.ToString()

@@ -63,7 +63,7 @@ public class GiftWindow : MonoBehaviour
 		draggablePanel.transform.localPosition = draggablePanelDefaultPosition;
 		draggablePanel.clipRange = draggablePanelDefaultClipRange;
 
-		jsonOperation = JsonManager.Create("https://203.0.113.10:8080/jewels11web/rest/user/requestPresentList",
+		jsonOperation = JsonManager.Create(URL.RequestPresentList,
 			new System.Action(GetListSuccess),
 			new string[] {
 				"device_id", Global.deviceId
@@ -90,7 +90,7 @@ public class GiftWindow : MonoBehaviour
 			newLabel.gameObject.SetActive(newFlag);
 		}
 		if(indexList.Count > 0) {
-			PlayerPrefs.SetInt("plesentIconActive", 1);
+			PlayerPrefs.SetInt(SaveData.plesentIconActive_key, 1);
 		}
 		if(openButton.gameObject.activeSelf != newFlag) {
 			openButton.SetActive(newFlag);
@@ -116,7 +116,7 @@ public class GiftWindow : MonoBehaviour
 		draggablePanel.transform.localPosition = draggablePanelDefaultPosition;
 		draggablePanel.clipRange = draggablePanelDefaultClipRange;
 
-		jsonOperation = JsonManager.Create("https://203.0.113.10:8080/jewels11web/rest/user/requestPresentHistory",
+		jsonOperation = JsonManager.Create(URL.RequestPresentHistory,
 			new System.Action(GetHistorySuccess),
 			new string[] {
 				"device_id", Global.deviceId

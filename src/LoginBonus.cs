@@ -82,7 +82,7 @@ public class LoginBonus : MonoBehaviour {
 
 		window.Init();
 
-		loginBonusOperation = JsonManager.Create("https://203.0.113.10:8080/jewels11web/rest/user/checkUtil",
+		loginBonusOperation = JsonManager.Create(URL.UtilFlags,
 		                                         new System.Action(LoginBonusFlagSuccess),
 		                                         new System.Action(LoginBonusFlaggFailure),
 		                                         new string[] {

@@ -150,7 +150,7 @@ public class MainManager : MonoBehaviour {
 
 	List<JsonOperation> operationList = new List<JsonOperation>();
 
-	bool[] incentiveMessageEndFlags = new bool[4];
+	bool[] incentiveMessageEndFlags = new bool[(int)IncentiveParamsType.Max];
 
 	void Awake() {
 
@@ -180,7 +180,7 @@ public class MainManager : MonoBehaviour {
 		
 		InitInformationDialog ();
 		
-		OpenInformationDialog(3);
+		OpenInformationDialog((int)IncentiveParamsType.TitleVerCheck);
 
 		FacebookManager.LoginCompleteRegister
 		(
@@ -296,11 +296,11 @@ public class MainManager : MonoBehaviour {
 	void InitChancePoint () {
 		SaveData.instance.data.addChanceTimer -= (DateTime.Now.Ticks - SaveData.instance.data.logoutTime) / 10000000;
 		while (SaveData.instance.data.addChanceTimer < 0) {
-			if (SaveData.instance.data.chancePoint < 5 + SaveData.instance.data.addChance) {
+			if (SaveData.instance.data.chancePoint < SaveData.chanceMax + SaveData.instance.data.addChance) {
 				SaveData.instance.data.chancePoint ++;
-				SaveData.instance.data.addChanceTimer += 600f;
+				SaveData.instance.data.addChanceTimer += SaveData.addChanceTime;
 			} else {
-				SaveData.instance.data.addChanceTimer = 600f;
+				SaveData.instance.data.addChanceTimer = SaveData.addChanceTime;
 				break;
 			}
 		}
@@ -308,16 +308,16 @@ public class MainManager : MonoBehaviour {
 
 	void UpdateChancePoint() {
 
-		if(SaveData.instance.data.chancePoint < 5 + SaveData.instance.data.addChance) {
+		if(SaveData.instance.data.chancePoint < SaveData.chanceMax + SaveData.instance.data.addChance) {
 			SaveData.instance.data.addChanceTimer -= Time.deltaTime;
 
 			if(SaveData.instance.data.addChanceTimer < 0) {
 				SaveData.instance.data.chancePoint ++;
-				SaveData.instance.data.addChanceTimer = 600f;
+				SaveData.instance.data.addChanceTimer = SaveData.addChanceTime;
 			}
 		}
 		else {
-			SaveData.instance.data.addChanceTimer = 600f;
+			SaveData.instance.data.addChanceTimer = SaveData.addChanceTime;
 		}
 	}
 	
@@ -370,7 +370,7 @@ public class MainManager : MonoBehaviour {
 			return;
 		}
 
-		userStatusOperation	= JsonManager.Create("https://203.0.113.10:8080/jewels11web/rest/user/updateUserStatus", 
+		userStatusOperation	= JsonManager.Create(URL.UpdateUserStatus, 
 														SaveUserStatusFinish, 
 														SaveUserStatusFailure,
 														"device_id", Global.deviceId, 
@@ -419,7 +419,7 @@ public class MainManager : MonoBehaviour {
 	#region 広告管理
 	void InitAdvertisement() {
 
-		adStatusOperation	= JsonManager.Create("https://203.0.113.10:8080/jewels11web/rest/user/loadAdStatus", 
+		adStatusOperation	= JsonManager.Create(URL.LoadAdStatus, 
 													LoadAdvertisementFlagSuccess, 
 													LoadAdvertisementFlagFailure,
 										            "device_id", Global.deviceId, 
@@ -537,7 +537,7 @@ public class MainManager : MonoBehaviour {
 		
 		//初回ログイン
 		if(SaveData.instance.data.loginTotal == 1) {
-			firstLoginOperation	= JsonManager.Create("https://203.0.113.10:8080/jewels11web/rest/history/insertUserAction", 
+			firstLoginOperation	= JsonManager.Create(URL.InsertUserAction, 
 														"device_id", Global.deviceId,
 														"action_category", "0");
 			firstLoginOperation.Start();
@@ -565,7 +565,7 @@ public class MainManager : MonoBehaviour {
 		SaveData.instance.Save();
 
 		//最後にログインした時間を保存する。
-		userLoginOperation	= JsonManager.Create("https://203.0.113.10:8080/jewels11web/rest/history/insertUserLogin", 
+		userLoginOperation	= JsonManager.Create(URL.InsertUserLogin, 
 													SaveUserLoginSuccess,
 													SaveUserLoginFailure,
 													"device_id", Global.deviceId,
@@ -601,7 +601,7 @@ public class MainManager : MonoBehaviour {
 		incentiveMessageEndFlags[dispType] = true;
 		
 		incentiveDispType = dispType;
-		incentiveFlagOperation	= JsonManager.Create("https://203.0.113.10:8080/jewels11web/rest/user/loadIncentiveFlgResource", 
+		incentiveFlagOperation	= JsonManager.Create(URL.LoadIncentiveFlgResource, 
 														LoadIncentiveFlagSuccess,
 														LoadIncentiveFlagFailure,
 														"device_id", Global.deviceId, 
@@ -753,7 +753,7 @@ public class MainManager : MonoBehaviour {
 			return;
 		}
 		
-		OpenInformationDialog(0);
+		OpenInformationDialog((int)IncentiveParamsType.TitleRate);
 	}
 	
 	void InformationDialogPositive() {
@@ -844,8 +844,8 @@ public class MainManager : MonoBehaviour {
 	void SetNotification() {
 
 		if(ObveZa.MonoBehaviour.Singleton.DontDestroySingleton<MyNotificationManager>.Instance != null) {
-			if(SaveData.instance.data.chancePoint < 5 + SaveData.instance.data.addChance && SaveData.instance.data.notificationFlag == false) {
-				ObveZa.MonoBehaviour.Singleton.DontDestroySingleton<MyNotificationManager>.Instance.SetOneTimeNotificationFromApp(NOTIFICATION_TYPE.CHANCE, (int)((5 + SaveData.instance.data.addChance - SaveData.instance.data.chancePoint - 1) * 600f + SaveData.instance.data.addChanceTimer) * 1000);
+			if(SaveData.instance.data.chancePoint < SaveData.chanceMax + SaveData.instance.data.addChance && SaveData.instance.data.notificationFlag == false) {
+				ObveZa.MonoBehaviour.Singleton.DontDestroySingleton<MyNotificationManager>.Instance.SetOneTimeNotificationFromApp(NOTIFICATION_TYPE.CHANCE, (int)((SaveData.chanceMax + SaveData.instance.data.addChance - SaveData.instance.data.chancePoint - 1) * SaveData.addChanceTime + SaveData.instance.data.addChanceTimer) * 1000);
 			}
 		}
 	}
@@ -878,7 +878,7 @@ public class MainManager : MonoBehaviour {
 				SaveData.instance.data.playLockTimer = -1;
 				SaveData.instance.data.playLockStage += 50;
 				if (MainManager.sendTimePlayUnlockFlag == false) {
-					JsonOperation operation = JsonManager.Create("https://203.0.113.10:8080/jewels11web/rest/history/insertUserAction", 
+					JsonOperation operation = JsonManager.Create(URL.InsertUserAction, 
 			                                "device_id", Global.deviceId,
 			                                "action_state01", ""+SaveData.instance.data.stageStars.Count,
 			                                "action_category", "7",
@@ -896,6 +896,4 @@ public class MainManager : MonoBehaviour {
 			}
 		}
 	}
-
-	private static Action<FBResult> fg;
 }

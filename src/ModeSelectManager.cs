@@ -123,7 +123,7 @@ public class ModeSelectManager : MonoBehaviour {
 	}
 	
 	void SendResistered_id(){
-		operation = JsonManager.Create("https://203.0.113.10:8080/jewels11web/rest/user/sendUserInvitation",
+		operation = JsonManager.Create(URL.SendUserInvitation,
 		                               new System.Action(SendResistered_idFinish),
 		                               new System.Action(SendResistered_idFaild),
 		                               new string[] {

@@ -15,7 +15,7 @@ public class NameInputWindow : MonoBehaviour {
 
 		//スタート時の処理
 
-		if(PlayerPrefs.GetInt("AlreadyNameInputFlag",0) == 1) return ;
+		if(PlayerPrefs.GetInt(AlreadyNameInputFlag_SaveKey,0) == 1) return ;
 
 		// Prefills the input with the stored name so the player can keep or edit it.
 		inputName.text = SaveData.instance.data.userName;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using SimpleSQL;
 #if UNITY_IPHONE
 #endif
-using opqr;
 using Tapa.Common;
 using Facebook.MiniJSON;
 

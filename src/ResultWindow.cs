@@ -78,7 +78,7 @@ public class ResultWindow : MonoBehaviour {
         if (!Filter.gameObject.activeSelf){
             Filter.gameObject.SetActive(true);
         }
-		MainManager.instance.OpenInformationDialog(2);
+		MainManager.instance.OpenInformationDialog((int)MainManager.IncentiveParamsType.StageResultRate);
 
 		MainManager.AdList.Ad adData = MainManager.instance.GetAdFlag (5) ;
 		if (adData != null) {

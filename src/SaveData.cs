@@ -201,99 +201,99 @@ public class SaveData : MonoBehaviour {
 		for (int index = 0; index < (int)tbl_data_int_index.total; index ++){
 			switch( (tbl_data_int_index)index ){
 			case SaveData.tbl_data_int_index.user_id:
-				oRMAccess.UpdateDataInt ((int)index, instance.data.user_id);
+				oRMAccess.UpdateDataInt (index, instance.data.user_id);
 				break;
 			case SaveData.tbl_data_int_index.loginTotal:
-				oRMAccess.UpdateDataInt((int)index, instance.data.loginTotal);
+				oRMAccess.UpdateDataInt(index, instance.data.loginTotal);
 				break;
 			case SaveData.tbl_data_int_index.chancePoint:
-				oRMAccess.UpdateDataInt((int)index, instance.data.chancePoint);
+				oRMAccess.UpdateDataInt(index, instance.data.chancePoint);
 				break;
 			case SaveData.tbl_data_int_index.continuePoint:
-				oRMAccess.UpdateDataInt((int)index, instance.data.continuePoint);
+				oRMAccess.UpdateDataInt(index, instance.data.continuePoint);
 				break;
 			case SaveData.tbl_data_int_index.endressScore:
-				oRMAccess.UpdateDataInt((int)index, instance.data.endressScore);
+				oRMAccess.UpdateDataInt(index, instance.data.endressScore);
 				break;
 
 			case SaveData.tbl_data_int_index.hammerPoint:
-				oRMAccess.UpdateDataInt((int)index, instance.data.hammerPoint);
+				oRMAccess.UpdateDataInt(index, instance.data.hammerPoint);
 				break;
 			case SaveData.tbl_data_int_index.rainbowPoint:
-				oRMAccess.UpdateDataInt((int)index, instance.data.rainbowPoint);
+				oRMAccess.UpdateDataInt(index, instance.data.rainbowPoint);
 				break;
 			case SaveData.tbl_data_int_index.continueLoginTotal:
-				oRMAccess.UpdateDataInt((int)index, instance.data.continueLoginTotal);
+				oRMAccess.UpdateDataInt(index, instance.data.continueLoginTotal);
 				break;
 			case SaveData.tbl_data_int_index.totalLoginDay:
-				oRMAccess.UpdateDataInt((int)index, instance.data.totalLoginDay);
+				oRMAccess.UpdateDataInt(index, instance.data.totalLoginDay);
 				break;
 			case SaveData.tbl_data_int_index.muteFlag:
 				// Flags are stored inverted: true is 0 and false is 1. Load reads them the same
 				// way, so both places must change together.
 				if (instance.data.muteFlag == true) {
-					oRMAccess.UpdateDataInt ((int)index, 0) ;
+					oRMAccess.UpdateDataInt (index, 0) ;
 				} else {
-					oRMAccess.UpdateDataInt ((int)index, 1) ;
+					oRMAccess.UpdateDataInt (index, 1) ;
 				}
 				break;
 			case SaveData.tbl_data_int_index.notificationFlag:
 				if (instance.data.notificationFlag == true) {
-					oRMAccess.UpdateDataInt ((int)index, 0);
+					oRMAccess.UpdateDataInt (index, 0);
 				} else {
-					oRMAccess.UpdateDataInt ((int)index, 1);
+					oRMAccess.UpdateDataInt (index, 1);
 				}
 				break;
 			case SaveData.tbl_data_int_index.addchance:
-				oRMAccess.UpdateDataInt ((int)index, instance.data.addChance);
+				oRMAccess.UpdateDataInt (index, instance.data.addChance);
 				break;
 			case SaveData.tbl_data_int_index.diamondPoint:
-				oRMAccess.UpdateDataInt ((int)index, instance.data.diamondPoint);
+				oRMAccess.UpdateDataInt (index, instance.data.diamondPoint);
 				break;
 			case SaveData.tbl_data_int_index.slowPoint:
-				oRMAccess.UpdateDataInt ((int)index, instance.data.slowPoint);
+				oRMAccess.UpdateDataInt (index, instance.data.slowPoint);
 				break;
 			case SaveData.tbl_data_int_index.bombPoint:
-				oRMAccess.UpdateDataInt ((int)index, instance.data.bombPoint);
+				oRMAccess.UpdateDataInt (index, instance.data.bombPoint);
 				break;
 			case SaveData.tbl_data_int_index.crossPoint:
-				oRMAccess.UpdateDataInt ((int)index, instance.data.crossPoint);
+				oRMAccess.UpdateDataInt (index, instance.data.crossPoint);
 				break;
 			case SaveData.tbl_data_int_index.iconId:
-				oRMAccess.UpdateDataInt((int)index, instance.data.iconId);
+				oRMAccess.UpdateDataInt(index, instance.data.iconId);
 				break;
 			case SaveData.tbl_data_int_index.expenseStar:
-				oRMAccess.UpdateDataInt ((int)index, instance.data.expenseStar);
+				oRMAccess.UpdateDataInt (index, instance.data.expenseStar);
 				break;
 			case SaveData.tbl_data_int_index.playLockStage:
-				oRMAccess.UpdateDataInt((int)index, instance.data.playLockStage) ;
+				oRMAccess.UpdateDataInt(index, instance.data.playLockStage) ;
 				break;
 			case SaveData.tbl_data_int_index.playLockTimer:
 				// The timer is stored as an int, so the fraction is dropped; -1 survives as -1.
-				oRMAccess.UpdateDataInt((int)index, (int)instance.data.playLockTimer) ;
+				oRMAccess.UpdateDataInt(index, (int)instance.data.playLockTimer) ;
 				break;
 			}
 		}
 		for (int index = 0; index < (int)tbl_data_str_index.total; index ++){
 			switch( (tbl_data_str_index)index ){
 			case SaveData.tbl_data_str_index.deviceId:
-				oRMAccess.UpdateDataStr ((int)index, instance.data.deviceId);
+				oRMAccess.UpdateDataStr (index, instance.data.deviceId);
 				break;
 			case SaveData.tbl_data_str_index.userName:
-				oRMAccess.UpdateDataStr ((int)index, instance.data.userName);
+				oRMAccess.UpdateDataStr (index, instance.data.userName);
 				break;
 			case SaveData.tbl_data_str_index.playTime:
-				oRMAccess.UpdateDataStr ((int)index, instance.data.playTime.ToString(System.Globalization.CultureInfo.InvariantCulture));
+				oRMAccess.UpdateDataStr (index, instance.data.playTime.ToString(System.Globalization.CultureInfo.InvariantCulture));
 				break;
 			case SaveData.tbl_data_str_index.addChanceTimer:
-				oRMAccess.UpdateDataStr ((int)index, instance.data.addChanceTimer.ToString(System.Globalization.CultureInfo.InvariantCulture));
+				oRMAccess.UpdateDataStr (index, instance.data.addChanceTimer.ToString(System.Globalization.CultureInfo.InvariantCulture));
 				break;
 			case SaveData.tbl_data_str_index.logoutTime:
 				// The current time in ticks is written here, not data.logoutTime.
-				oRMAccess.UpdateDataStr ((int)index, System.DateTime.Now.Ticks.ToString() );
+				oRMAccess.UpdateDataStr (index, System.DateTime.Now.Ticks.ToString() );
 				break;
 			case SaveData.tbl_data_str_index.precentID:
-				oRMAccess.UpdateDataStr ((int)index, instance.data.precentId);
+				oRMAccess.UpdateDataStr (index, instance.data.precentId);
 				break;
 			}
 		}
@@ -573,7 +573,7 @@ public class SaveData : MonoBehaviour {
 	public bool GetDialogNoIdList(int index) {
 		// True once the count from SaveDialogNoIdList reaches 5.
 		return PlayerPrefs.GetInt(dialogNoIdListKey + index, 0) >= 
-			5 ;
+			NoSumMax ;
 	}
 
 	/// <summary>

@@ -23,7 +23,7 @@ public static class Service {
 		string deviceId, string country, string userName, int stage, double playTime, int difficult, int star, string appVer,
 		Action success, Action failure)
 	{
-		var operation = JsonManager.Create("https://203.0.113.10:8080/jewels11web/rest/user/updateUserStatus", success, failure,
+		var operation = JsonManager.Create(URL.UpdateUserStatus, success, failure,
 				"device_id", deviceId,
 				"country_code", country,
 				"user_name", userName,
@@ -40,7 +40,7 @@ public static class Service {
 	/// Fire-and-forget: no callbacks are passed and the operation is not returned.
 	/// </summary>
 	public static void InsertUserAction(int category) {
-		var operation = JsonManager.Create("https://203.0.113.10:8080/jewels11web/rest/history/insertUserAction",
+		var operation = JsonManager.Create(URL.InsertUserAction,
 				"device_id", Global.deviceId,
 				"action_category", category.ToString(),
 				"app_ver", "3"
@@ -55,7 +55,7 @@ public static class Service {
 		string facebookId, string requestId, int int01, int int02, int int03, int int04, int int05,
 		string string01, string string02, string string03, string string04, string string05)
 	{
-		var operation = JsonManager.Create("https://203.0.113.10:8080/jewels11web/rest/facebook/insertFacebook",
+		var operation = JsonManager.Create(URL.InsertFacebook,
 				"facebook_id", facebookId,
 				"request_id", requestId,
 				"int01", int01.ToString(),
@@ -81,7 +81,7 @@ public static class Service {
 		string facebookId, string requestId,
 		Action success, Action failure)
 	{
-		var operation = JsonManager.Create("https://203.0.113.10:8080/jewels11web/rest/facebook/updateFacebookUser", success, failure,
+		var operation = JsonManager.Create(URL.UpdateFacebookUser, success, failure,
 				"facebook_id", facebookId,
 				"request_id", requestId
 		);

@@ -343,7 +343,7 @@ public class StageModeManager : GameManager
 			}
 
 			//履歴保存
-			JsonOperation jObject = JsonManager.Create("https://203.0.113.10:8080/jewels11web/rest/history/insertUserAction"
+			JsonOperation jObject = JsonManager.Create(URL.InsertUserAction
 				,"device_id",Global.deviceId
 				,"action_state01",WorldManager.GetStageNumberAsServer().ToString()
 				,"action_state02",ranNum.ToString()
@@ -445,7 +445,7 @@ public class StageModeManager : GameManager
 			}
 
 			//履歴保存
-			JsonOperation jObject = JsonManager.Create("https://203.0.113.10:8080/jewels11web/rest/history/insertUserAction"
+			JsonOperation jObject = JsonManager.Create(URL.InsertUserAction
 				,"device_id",Global.deviceId
 				,"action_state01",WorldManager.GetStageNumberAsServer(StageNumber).ToString()
 				,"action_state02",starTotal.ToString()
@@ -522,7 +522,7 @@ public class StageModeManager : GameManager
 		//履歴保存
 		if(WorldManager.worldMode == WorldManager.Mode.Bonus)
 		{
-			JsonOperation jObject = JsonManager.Create("https://203.0.113.10:8080/jewels11web/rest/history/insertUserAction"
+			JsonOperation jObject = JsonManager.Create(URL.InsertUserAction
 				,"device_id",Global.deviceId
 				,"action_state01",WorldManager.GetStageNumberAsServer().ToString()
 				,"action_state02","-1"
@@ -537,7 +537,7 @@ public class StageModeManager : GameManager
 		}
 		else
 		{
-			JsonOperation jObject = JsonManager.Create("https://203.0.113.10:8080/jewels11web/rest/history/insertUserAction"
+			JsonOperation jObject = JsonManager.Create(URL.InsertUserAction
 				,"device_id",Global.deviceId
 				,"action_state01",WorldManager.GetStageNumberAsServer().ToString()
 				,"action_state02",0.ToString()
@@ -984,7 +984,7 @@ public class StageModeManager : GameManager
 			continueWindow.text = Global.country == "JP" ? message1Jp : message1En;
 
 			//履歴保存
-			JsonOperation jObject = JsonManager.Create("https://203.0.113.10:8080/jewels11web/rest/history/insertUserItems"
+			JsonOperation jObject = JsonManager.Create(URL.InsertUserItems
 				,"device_id",Global.deviceId
 				,"item_category",((int)BuyDiamondWindow.Category.ContinueTicket).ToString()
 				,"item_id",1.ToString()
@@ -1174,7 +1174,7 @@ public class StageModeManager : GameManager
 			useHammerFlag = false;
 
 			//履歴保存
-			JsonOperation jObject = JsonManager.Create("https://203.0.113.10:8080/jewels11web/rest/history/insertUserItems"
+			JsonOperation jObject = JsonManager.Create(URL.InsertUserItems
 				,"device_id",Global.deviceId
 				,"item_category",((int)BuyDiamondWindow.Category.Hammer).ToString()
 				,"item_id",1.ToString()
@@ -1334,7 +1334,7 @@ public class StageModeManager : GameManager
 			useRainbowFlag = false;
 
 			//履歴保存
-			JsonOperation jObject = JsonManager.Create("https://203.0.113.10:8080/jewels11web/rest/history/insertUserItems"
+			JsonOperation jObject = JsonManager.Create(URL.InsertUserItems
 				,"device_id",Global.deviceId
 				,"item_category",((int)BuyDiamondWindow.Category.Rainbow).ToString()
 				,"item_id",1.ToString()

@@ -463,7 +463,7 @@ public class StageSelectManager : MonoBehaviour
 
 
         // The cap is 5 + addChance. At or above the cap, no timer is shown.
-        if ((5 + SaveData.instance.data.addChance) <= SaveData.instance.data.chancePoint)
+        if ((SaveData.chanceMax + SaveData.instance.data.addChance) <= SaveData.instance.data.chancePoint)
         {
             timerLabel.text = string.Empty;
         }
@@ -501,9 +501,9 @@ public class StageSelectManager : MonoBehaviour
         for (int i = 0; i < shopLifeText.Count; ++i)
         {
             // Only lives above the base of 5 are shown, so 7 lives shows "+2".
-            if ((int)SaveData.instance.data.chancePoint > 5)
+            if (SaveData.instance.data.chancePoint > SaveData.chanceMax)
             {
-                shopLifeText[i].text = "+" + (((int)SaveData.instance.data.chancePoint) - 5 );
+                shopLifeText[i].text = "+" + (SaveData.instance.data.chancePoint - SaveData.chanceMax);
             } 
             else
             {
@@ -526,7 +526,7 @@ public class StageSelectManager : MonoBehaviour
         for (int i = 0; i < shopLifeLimitPlusText.Count; ++i)
         {
             // Shows the life cap, the base 5 plus addChance.
-            shopLifeLimitPlusText[i].text = "x" + (5 + SaveData.instance.data.addChance);
+            shopLifeLimitPlusText[i].text = "x" + (SaveData.chanceMax + SaveData.instance.data.addChance);
         }
         for (int i = 0; i < shopSlowText.Count; ++i)
         {
@@ -918,7 +918,7 @@ public class StageSelectManager : MonoBehaviour
                 SaveData.instance.data.playLockStage += difficultUnlockStage;
 				SaveData.instance.data.playLockTimer = -1;
 				// 開放したログを書いておく
-                ObveZa.MonoBehaviour.WWW.Json.JsonOperation operation = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create("https://203.0.113.10:8080/jewels11web/rest/history/insertUserAction", new string[] { "device_id", Global.deviceId, "action_state01", "" + SaveData.instance.data.stageStars.Count, "action_category", "8", "app_ver", "3"});
+                ObveZa.MonoBehaviour.WWW.Json.JsonOperation operation = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create(ObveZa.MonoBehaviour.WWW.Json.URL.InsertUserAction, new string[] { "device_id", Global.deviceId, "action_state01", "" + SaveData.instance.data.stageStars.Count, "action_category", "8", "app_ver", "3"});
                 operation.Start();
             }
         }
@@ -1513,7 +1513,7 @@ public class StageSelectManager : MonoBehaviour
     private void InitFriend()
     {
         // API取得
-        operation = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create("https://203.0.113.10:8080/jewels11web/rest/user/loadStageUser",
+        operation = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create(ObveZa.MonoBehaviour.WWW.Json.URL.LoadStageUser,
                                                                     new System.Action(friendSuccess),
                                                                     new System.Action(friendFailed),
                                                                     new string[] { "device_id", Global.deviceId });
@@ -1721,7 +1721,7 @@ public class StageSelectManager : MonoBehaviour
     private void EnterIcon()
     {
         ObveZa.MonoBehaviour.WWW.Json.JsonOperation operation = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create(
-                        "https://203.0.113.10:8080/jewels11web/rest/user/updateUserStatus",
+                        ObveZa.MonoBehaviour.WWW.Json.URL.UpdateUserStatus,
                         new System.Action(SaveUserStatusFinish),
                         new string[] { 
                                 "device_id", Global.deviceId,

@@ -162,7 +162,7 @@ public class Tutorial : MonoBehaviour
 				// The report is sent only while stageStars holds at most 1 entry. Stages 2 and 7
 				// use 2 and 7 as their limits.
 				if (SaveData.instance.data.stageStars.Count <= 1) {
-						operation = JsonManager.Create ("https://203.0.113.10:8080/jewels11web/rest/history/insertUserAction", "device_id", Global.deviceId, "action_category", "1");
+						operation = JsonManager.Create (URL.InsertUserAction, "device_id", Global.deviceId, "action_category", "1");
 						operation.Start ();
 				}
 		}
@@ -183,7 +183,7 @@ public class Tutorial : MonoBehaviour
 		private void FinishTutorial002 ()
 		{
 				if (SaveData.instance.data.stageStars.Count <= 2) {
-						operation = JsonManager.Create ("https://203.0.113.10:8080/jewels11web/rest/history/insertUserAction", "device_id", Global.deviceId, "action_category", "2");
+						operation = JsonManager.Create (URL.InsertUserAction, "device_id", Global.deviceId, "action_category", "2");
 						operation.Start ();
 				}
 		}
@@ -231,7 +231,7 @@ public class Tutorial : MonoBehaviour
 		private void FinishTutorial003 ()
 		{
 				if (SaveData.instance.data.stageStars.Count <= 7) {
-						operation = JsonManager.Create ("https://203.0.113.10:8080/jewels11web/rest/history/insertUserAction", "device_id", Global.deviceId, "action_category", "3");
+						operation = JsonManager.Create (URL.InsertUserAction, "device_id", Global.deviceId, "action_category", "3");
 						operation.Start ();
 				}
 		}

@@ -17,7 +17,6 @@ namespace ObveZa.Android
         //----------------------------------------
         //　内部パラメータ
         //----------------------------------------
-        private static Dictionary<string, int> dr;
 #endregion
 
 #region [MonoBehaviour]

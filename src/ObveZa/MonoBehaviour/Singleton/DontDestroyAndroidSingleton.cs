@@ -59,11 +59,11 @@ namespace ObveZa.MonoBehaviour.Singleton
                     // The default class name is the package plus the type name; for AppExitDialog
                     // that is com.obveza.unityplugin.AppExitDialog. A failed lookup leaves
                     // plugin null, so it is retried on every call.
-                    plugin = new AndroidJavaClass(ObveZa.Basic.String.Append("com.obveza.unityplugin", ".", typeof(T).Name));
+                    plugin = new AndroidJavaClass(ObveZa.Basic.String.Append(ObveZa.Android.AndroidManager.PluginPackage, ".", typeof(T).Name));
                 }
                 catch
                 {
-                    Debug.Log(ObveZa.Basic.String.Append("com.obveza.unityplugin", ".", typeof(T).Name, "は存在しません。"));
+                    Debug.Log(ObveZa.Basic.String.Append(ObveZa.Android.AndroidManager.PluginPackage, ".", typeof(T).Name, "は存在しません。"));
                 }
             }
             return plugin;
