@@ -275,7 +275,7 @@ public class BuyDiamondButton : MonoBehaviour
         itemNumText = GameObject.Find(itemPath);
         if (itemNumText != null)
         {
-            UILabel itemText = (UILabel)itemNumText.transform.GetComponent<UILabel>();
+            UILabel itemText = itemNumText.transform.GetComponent<UILabel>();
             itemText.text = "x" + itemNum;
         }
     }

@@ -236,8 +236,7 @@ public class BuyDiamondWindow : MonoBehaviour
 	/// </summary>
 	public static void SendUserItemsData (int itemCategory, int itemId, int stageNumber, int itemNum, int itemBefore, int itemAfter, int diamondValue, int diamondBefore, int diamondAfter)
 	{
-		JsonOperation operation = null;
-		operation = JsonManager.Create (
+		JsonOperation operation = JsonManager.Create (
 			URL.InsertUserItems,
 			SendPurchaseDataSuccess,
 			SendPurchaseDataFailure,

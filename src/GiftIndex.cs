@@ -86,7 +86,7 @@ public class GiftIndex : MonoBehaviour {
 				} else if(SaveData.instance.data.stageStars[i] < elementId) {
 					SaveData.instance.data.stageStars[i] = elementId;
 				}
-				SaveData.instance.StageSave(0, i + 1, SaveData.instance.data.stageStars[i]);
+				SaveData.instance.StageSave((int)WorldManager.Mode.Normal, i + 1, SaveData.instance.data.stageStars[i]);
 			}
 			SceneManager2.instance.Load(Application.loadedLevelName);
 			break;
@@ -98,7 +98,7 @@ public class GiftIndex : MonoBehaviour {
 				} else if(SaveData.instance.stageStarsData.difficult[i] < elementId) {
 					SaveData.instance.stageStarsData.difficult[i] = elementId;
 				}
-				SaveData.instance.StageSave(1, i + 1, SaveData.instance.stageStarsData.difficult[i]);
+				SaveData.instance.StageSave((int)WorldManager.Mode.Difficult, i + 1, SaveData.instance.stageStarsData.difficult[i]);
 			}
 			SceneManager2.instance.Load(Application.loadedLevelName);
 			break;
@@ -106,10 +106,8 @@ public class GiftIndex : MonoBehaviour {
 
 		jsonOperation = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create(
 			ObveZa.MonoBehaviour.WWW.Json.URL.RequestPresentItem,
-			new string[] {
 				"device_id", Global.deviceId,
 				"present_id", id.ToString()
-			}
 		);
 		jsonOperation.Start();
 	}

@@ -64,10 +64,8 @@ public class GiftWindow : MonoBehaviour
 		draggablePanel.clipRange = draggablePanelDefaultClipRange;
 
 		jsonOperation = JsonManager.Create(URL.RequestPresentList,
-			new System.Action(GetListSuccess),
-			new string[] {
+			GetListSuccess,
 				"device_id", Global.deviceId
-			}
 		);
 		jsonOperation.Start();
 	}
@@ -117,10 +115,8 @@ public class GiftWindow : MonoBehaviour
 		draggablePanel.clipRange = draggablePanelDefaultClipRange;
 
 		jsonOperation = JsonManager.Create(URL.RequestPresentHistory,
-			new System.Action(GetHistorySuccess),
-			new string[] {
+			GetHistorySuccess,
 				"device_id", Global.deviceId
-			}
 		);
 		jsonOperation.Start();
 	}

@@ -83,14 +83,13 @@ public class LoginBonus : MonoBehaviour {
 		window.Init();
 
 		loginBonusOperation = JsonManager.Create(URL.UtilFlags,
-		                                         new System.Action(LoginBonusFlagSuccess),
-		                                         new System.Action(LoginBonusFlaggFailure),
-		                                         new string[] {
+		                                         LoginBonusFlagSuccess,
+		                                         LoginBonusFlaggFailure,
 			"device_id",
 			Global.deviceId,
 			"country_code",
 			Global.country.ToLower()
-		});
+		);
 		loginBonusOperation.Start();
 	}
 

@@ -426,8 +426,8 @@ public class MainManager : MonoBehaviour {
 										            "country_code", Global.country);
 		adStatusOperation.Start();
 
-		if(ObveZa.MonoBehaviour.Singleton.DontDestroySingleton<AndroidManager>.Instance != null) {
-			androidBackButton = ObveZa.MonoBehaviour.Singleton.DontDestroySingleton<AndroidManager>.Instance.GetComponent<AndroidBackButton>();
+		if(DontDestroySingleton<AndroidManager>.Instance != null) {
+			androidBackButton = DontDestroySingleton<AndroidManager>.Instance.GetComponent<AndroidBackButton>();
 		}
 	}
 	
@@ -441,10 +441,10 @@ public class MainManager : MonoBehaviour {
 
 		var ad = GetAdFlag(1);
 		if(ad != null) {
-			if(ObveZa.MonoBehaviour.Singleton.DontDestroySingleton<InterstitialAdManager>.Instance != null) {
+			if(DontDestroySingleton<InterstitialAdManager>.Instance != null) {
 
 				if(UnityEngine.Random.Range(0, 100) < ad.percentage) {
-					ObveZa.MonoBehaviour.Singleton.DontDestroySingleton<InterstitialAdManager>.Instance.AutoShowCreate();
+					DontDestroySingleton<InterstitialAdManager>.Instance.AutoShowCreate();
 				}
 				else if (UnityEngine.Random.Range(0, 100 - ad.percentage) < (MainManager.instance.GetAdFlag(7)?.percentage ?? 0)) {
 					ExchangerPluginAndroid.ShowFullScreen (false, false);
@@ -458,7 +458,7 @@ public class MainManager : MonoBehaviour {
 					}
 					else {
 						if (MainManager.instance.GetAdFlag(26).state01 == 1) {
-							ObveZa.MonoBehaviour.Singleton.DontDestroySingleton<InterstitialAdManager>.Instance.AutoShowCreate();
+							DontDestroySingleton<InterstitialAdManager>.Instance.AutoShowCreate();
 						}
 						else if (MainManager.instance.GetAdFlag(26).state01 == 2) {
 							ExchangerPluginAndroid.ShowFullScreen (false, false);
@@ -467,11 +467,11 @@ public class MainManager : MonoBehaviour {
 				}
 			}
 		}
-		else if(ObveZa.MonoBehaviour.Singleton.DontDestroySingleton<InterstitialAdManager>.Instance != null) {
+		else if(DontDestroySingleton<InterstitialAdManager>.Instance != null) {
 		
 			int percentage = 0;
 			if(UnityEngine.Random.Range(0, 100) < percentage) {
-				ObveZa.MonoBehaviour.Singleton.DontDestroySingleton<InterstitialAdManager>.Instance.AutoShowCreate();
+				DontDestroySingleton<InterstitialAdManager>.Instance.AutoShowCreate();
 			}
 			else if (UnityEngine.Random.Range(0, 100 - percentage) < percentage) {
 				ExchangerPluginAndroid.ShowFullScreen (false, false);
@@ -520,8 +520,8 @@ public class MainManager : MonoBehaviour {
 	void LoadAdvertisementFlagFailure() {
 		
 		int percentage = 0;
-		if(ObveZa.MonoBehaviour.Singleton.DontDestroySingleton<InterstitialAdManager>.Instance != null && UnityEngine.Random.Range(0, 100) < percentage) {
-			ObveZa.MonoBehaviour.Singleton.DontDestroySingleton<InterstitialAdManager>.Instance.AutoShowCreate();
+		if(DontDestroySingleton<InterstitialAdManager>.Instance != null && UnityEngine.Random.Range(0, 100) < percentage) {
+			DontDestroySingleton<InterstitialAdManager>.Instance.AutoShowCreate();
 		}
 		adStatusOperation.DebugLog();
 	}
@@ -843,17 +843,17 @@ public class MainManager : MonoBehaviour {
 	#endregion
 	void SetNotification() {
 
-		if(ObveZa.MonoBehaviour.Singleton.DontDestroySingleton<MyNotificationManager>.Instance != null) {
+		if(DontDestroySingleton<MyNotificationManager>.Instance != null) {
 			if(SaveData.instance.data.chancePoint < SaveData.chanceMax + SaveData.instance.data.addChance && SaveData.instance.data.notificationFlag == false) {
-				ObveZa.MonoBehaviour.Singleton.DontDestroySingleton<MyNotificationManager>.Instance.SetOneTimeNotificationFromApp(NOTIFICATION_TYPE.CHANCE, (int)((SaveData.chanceMax + SaveData.instance.data.addChance - SaveData.instance.data.chancePoint - 1) * SaveData.addChanceTime + SaveData.instance.data.addChanceTimer) * 1000);
+				DontDestroySingleton<MyNotificationManager>.Instance.SetOneTimeNotificationFromApp(NOTIFICATION_TYPE.CHANCE, (int)((SaveData.chanceMax + SaveData.instance.data.addChance - SaveData.instance.data.chancePoint - 1) * SaveData.addChanceTime + SaveData.instance.data.addChanceTimer) * 1000);
 			}
 		}
 	}
 
 	void InitNotification() {
 
-		if(ObveZa.MonoBehaviour.Singleton.DontDestroySingleton<MyNotificationManager>.Instance != null) {
-			ObveZa.MonoBehaviour.Singleton.DontDestroySingleton<MyNotificationManager>.Instance.Init(false);
+		if(DontDestroySingleton<MyNotificationManager>.Instance != null) {
+			DontDestroySingleton<MyNotificationManager>.Instance.Init(false);
 		}
 	}
 	

@@ -124,12 +124,11 @@ public class ModeSelectManager : MonoBehaviour {
 	
 	void SendResistered_id(){
 		operation = JsonManager.Create(URL.SendUserInvitation,
-		                               new System.Action(SendResistered_idFinish),
-		                               new System.Action(SendResistered_idFaild),
-		                               new string[] {
+		                               SendResistered_idFinish,
+		                               SendResistered_idFaild,
 			"device_id", Global.deviceId,
 			"resistered_id", inputResistered_id.text
-		});
+		);
 		operation.Start();
 	}
 	

@@ -299,9 +299,8 @@ public class StageModeManager : GameManager
 		Time.timeScale = 1f;
 		if(WorldManager.worldMode == WorldManager.Mode.Bonus)
 		{
-			int ranNum = 1;
 			//ボーナスステージの場合ボーナスウィンドウを開く
-			ranNum = PrecentLottery(WorldManager.GetStageNumber());
+			int ranNum = PrecentLottery(WorldManager.GetStageNumber());
 			switch(ranNum)
 			{
 				case 1: //チャンスが１
@@ -571,9 +570,9 @@ public class StageModeManager : GameManager
 			colorIcons[ii].transform.localScale = colorIconOriginal.transform.localScale;
 			colorIcons[ii].transform.FindChild("Sprite").GetComponent<UISprite>().spriteName = blockManager.spriteNames[ii];
 			colorRestLabels.Add(colorIcons[ii].transform.FindChild("Label").GetComponent<UILabel>());
-			// Colour goal counts are read from stage data offsets starting at 6, one per sprite;
+			// Colour goal counts are read from stage data offsets starting at Color1, one per sprite;
 			// the list index matches blockManager.spriteNames and colorReleaseCounts.
-			colorRestTotals.Add(int.Parse(WorldManager.GetStageData(WorldManager.GetStageNumber() - 1,(StageData.DataOffset)(6 + ii))));
+			colorRestTotals.Add(int.Parse(WorldManager.GetStageData(WorldManager.GetStageNumber() - 1,StageData.DataOffset.Color1 + ii)));
 		}
 	}
 
@@ -987,7 +986,7 @@ public class StageModeManager : GameManager
 			JsonOperation jObject = JsonManager.Create(URL.InsertUserItems
 				,"device_id",Global.deviceId
 				,"item_category",((int)BuyDiamondWindow.Category.ContinueTicket).ToString()
-				,"item_id",1.ToString()
+				,"item_id",((int)BuyDiamondWindow.ItemId.Use).ToString()
 				,"coin_type",WorldManager.GetStageNumberAsServer().ToString()
 				,"coin_usage","0"
 				,"coin_before",0.ToString()
@@ -1177,7 +1176,7 @@ public class StageModeManager : GameManager
 			JsonOperation jObject = JsonManager.Create(URL.InsertUserItems
 				,"device_id",Global.deviceId
 				,"item_category",((int)BuyDiamondWindow.Category.Hammer).ToString()
-				,"item_id",1.ToString()
+				,"item_id",((int)BuyDiamondWindow.ItemId.Use).ToString()
 				,"coin_type",WorldManager.GetStageNumberAsServer().ToString()
 				,"coin_usage","0"
 				,"coin_before",0.ToString()
@@ -1337,7 +1336,7 @@ public class StageModeManager : GameManager
 			JsonOperation jObject = JsonManager.Create(URL.InsertUserItems
 				,"device_id",Global.deviceId
 				,"item_category",((int)BuyDiamondWindow.Category.Rainbow).ToString()
-				,"item_id",1.ToString()
+				,"item_id",((int)BuyDiamondWindow.ItemId.Use).ToString()
 				,"coin_type",WorldManager.GetStageNumberAsServer().ToString()
 				,"coin_usage","0"
 				,"coin_before",0.ToString()

@@ -918,7 +918,7 @@ public class StageSelectManager : MonoBehaviour
                 SaveData.instance.data.playLockStage += difficultUnlockStage;
 				SaveData.instance.data.playLockTimer = -1;
 				// 開放したログを書いておく
-                ObveZa.MonoBehaviour.WWW.Json.JsonOperation operation = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create(ObveZa.MonoBehaviour.WWW.Json.URL.InsertUserAction, new string[] { "device_id", Global.deviceId, "action_state01", "" + SaveData.instance.data.stageStars.Count, "action_category", "8", "app_ver", "3"});
+                ObveZa.MonoBehaviour.WWW.Json.JsonOperation operation = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create(ObveZa.MonoBehaviour.WWW.Json.URL.InsertUserAction, "device_id", Global.deviceId, "action_state01", "" + SaveData.instance.data.stageStars.Count, "action_category", "8", "app_ver", "3");
                 operation.Start();
             }
         }
@@ -1310,8 +1310,6 @@ public class StageSelectManager : MonoBehaviour
     /// </summary>
     private void InitBonusStageMotion()
     {
-        int iconNum = openBonusStage;
-
         // The camera moves to the bonus icon's world y before the lock animation, which waits 1 s.
         iTween.MoveTo(dragCamera.gameObject, iTween.Hash("y", nextBonusStageIcon.transform.position.y, "time", .5f));
         iTween.RotateTo(nextBonusStageIcon.lockIcon.gameObject, iTween.Hash("z", 720, "time", 1.0f, "delay", 1.0f, "oncomplete", "BonusPlayStageParticle", "oncompletetarget", gameObject));
@@ -1323,7 +1321,6 @@ public class StageSelectManager : MonoBehaviour
     /// </summary>
     private void BonusPlayStageParticle()
     {
-        int iconNum = openBonusStage;
         BonusStageIcon _stageIcon = nextBonusStageIcon;
 
         stageParticle.transform.localPosition = _stageIcon.transform.localPosition;
@@ -1514,9 +1511,9 @@ public class StageSelectManager : MonoBehaviour
     {
         // API取得
         operation = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create(ObveZa.MonoBehaviour.WWW.Json.URL.LoadStageUser,
-                                                                    new System.Action(friendSuccess),
-                                                                    new System.Action(friendFailed),
-                                                                    new string[] { "device_id", Global.deviceId });
+                                                                    friendSuccess,
+                                                                    friendFailed,
+                                                                    "device_id", Global.deviceId);
         // リクエスト
         operation.Start();
     }
@@ -1722,10 +1719,9 @@ public class StageSelectManager : MonoBehaviour
     {
         ObveZa.MonoBehaviour.WWW.Json.JsonOperation operation = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create(
                         ObveZa.MonoBehaviour.WWW.Json.URL.UpdateUserStatus,
-                        new System.Action(SaveUserStatusFinish),
-                        new string[] { 
+                        SaveUserStatusFinish,
                                 "device_id", Global.deviceId,
-                                "icon_id", SaveData.instance.data.iconId.ToString() });
+                                "icon_id", SaveData.instance.data.iconId.ToString());
         operation.Start();
     }
 

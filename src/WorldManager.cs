@@ -180,17 +180,17 @@ public class WorldManager : MonoBehaviour
 				// returned would leave it empty.
 				SaveData.instance.data.stageStars.Clear();
 				SaveData.instance.data.stageStars = starDataTemp;
-				SaveData.instance.StageSave(0, stageNumber, starTotal);
+				SaveData.instance.StageSave((int)Mode.Normal, stageNumber, starTotal);
 				break;
 			case Mode.Difficult:
 				SaveData.instance.stageStarsData.difficult.Clear();
 				SaveData.instance.stageStarsData.difficult = starDataTemp;
-				SaveData.instance.StageSave(1, stageNumber, starTotal);
+				SaveData.instance.StageSave((int)Mode.Difficult, stageNumber, starTotal);
 				break;
 			case Mode.Event1:
 				SaveData.instance.stageStarsData.eventStage1.Clear();
 				SaveData.instance.stageStarsData.eventStage1 = starDataTemp;
-				SaveData.instance.StageSave(2, stageNumber, starTotal);
+				SaveData.instance.StageSave((int)Mode.Event1, stageNumber, starTotal);
 				// This runs after the assignment, so the event total it reads already includes the
 				// new stars.
 				EventWindow.SaveUserEventData(getStageStarsNum());
@@ -198,32 +198,32 @@ public class WorldManager : MonoBehaviour
 			case Mode.Saturday_Sunday:
 				SaveData.instance.stageStarsData.saturday_sunday.Clear();
 				SaveData.instance.stageStarsData.saturday_sunday = starDataTemp;
-				SaveData.instance.StageSave(3, stageNumber, starTotal);
+				SaveData.instance.StageSave((int)Mode.Saturday_Sunday, stageNumber, starTotal);
 				break;
 			case Mode.Monday:
 				SaveData.instance.stageStarsData.monday.Clear();
 				SaveData.instance.stageStarsData.monday = starDataTemp;
-				SaveData.instance.StageSave(4, stageNumber, starTotal);
+				SaveData.instance.StageSave((int)Mode.Monday, stageNumber, starTotal);
 				break;
 			case Mode.Tuesday:
 				SaveData.instance.stageStarsData.tuesday.Clear();
 				SaveData.instance.stageStarsData.tuesday = starDataTemp;
-				SaveData.instance.StageSave(5, stageNumber, starTotal);
+				SaveData.instance.StageSave((int)Mode.Tuesday, stageNumber, starTotal);
 				break;
 			case Mode.Wednesday:
 				SaveData.instance.stageStarsData.wednesday.Clear();
 				SaveData.instance.stageStarsData.wednesday = starDataTemp;
-				SaveData.instance.StageSave(6, stageNumber, starTotal);
+				SaveData.instance.StageSave((int)Mode.Wednesday, stageNumber, starTotal);
 				break;
 			case Mode.Thursday:
 				SaveData.instance.stageStarsData.thursday.Clear();
 				SaveData.instance.stageStarsData.thursday = starDataTemp;
-				SaveData.instance.StageSave(7, stageNumber, starTotal);
+				SaveData.instance.StageSave((int)Mode.Thursday, stageNumber, starTotal);
 				break;
 			case Mode.Friday:
 				SaveData.instance.stageStarsData.friday.Clear();
 				SaveData.instance.stageStarsData.friday = starDataTemp;
-				SaveData.instance.StageSave(8, stageNumber, starTotal);
+				SaveData.instance.StageSave((int)Mode.Friday, stageNumber, starTotal);
 				break;
 			default:
 				return false;
@@ -241,8 +241,7 @@ public class WorldManager : MonoBehaviour
     public static void LoadStageData()
     {
 
-  		List<Tbl_Stage> cStgList = null;
-		cStgList = SaveData.instance.oRMAccess.GetStageList (0);
+  		List<Tbl_Stage> cStgList = SaveData.instance.oRMAccess.GetStageList ((int)Mode.Normal);
 		//新しくデーター登録されたら
 		if(SaveData.instance.data.stageStars.Count < 1){
 			for(int i=0; i < cStgList.Count;i++)
@@ -251,7 +250,7 @@ public class WorldManager : MonoBehaviour
 			}
 		}	
 
-		cStgList = SaveData.instance.oRMAccess.GetStageList (1);
+		cStgList = SaveData.instance.oRMAccess.GetStageList ((int)Mode.Difficult);
 		//新しくデーター登録されたら
 		if(SaveData.instance.stageStarsData.difficult.Count < 1){
 			for(int i=0; i < cStgList.Count;i++)
@@ -260,7 +259,7 @@ public class WorldManager : MonoBehaviour
 			}
 		}	
 
-		cStgList = SaveData.instance.oRMAccess.GetStageList (2);
+		cStgList = SaveData.instance.oRMAccess.GetStageList ((int)Mode.Event1);
 		//新しくデーター登録されたら
 		if(SaveData.instance.stageStarsData.eventStage1.Count < 1){
 			for(int i=0; i < cStgList.Count;i++)
@@ -269,7 +268,7 @@ public class WorldManager : MonoBehaviour
 			}
 		}
 
-		cStgList = SaveData.instance.oRMAccess.GetStageList (3);
+		cStgList = SaveData.instance.oRMAccess.GetStageList ((int)Mode.Saturday_Sunday);
 		//新しくデーター登録されたら
 		if(SaveData.instance.stageStarsData.saturday_sunday.Count < 1){
 			for(int i=0; i < cStgList.Count;i++)
@@ -278,7 +277,7 @@ public class WorldManager : MonoBehaviour
 			}
 		}
 
-		cStgList = SaveData.instance.oRMAccess.GetStageList (4);
+		cStgList = SaveData.instance.oRMAccess.GetStageList ((int)Mode.Monday);
 		//新しくデーター登録されたら
 		if(SaveData.instance.stageStarsData.monday.Count < 1){
 			for(int i=0; i < cStgList.Count;i++)
@@ -287,7 +286,7 @@ public class WorldManager : MonoBehaviour
 			}
 		}
 
-		cStgList = SaveData.instance.oRMAccess.GetStageList (5);
+		cStgList = SaveData.instance.oRMAccess.GetStageList ((int)Mode.Tuesday);
 		//新しくデーター登録されたら
 		if(SaveData.instance.stageStarsData.tuesday.Count < 1){
 			for(int i=0; i < cStgList.Count;i++)
@@ -296,7 +295,7 @@ public class WorldManager : MonoBehaviour
 			}
 		}
 
-		cStgList = SaveData.instance.oRMAccess.GetStageList (6);
+		cStgList = SaveData.instance.oRMAccess.GetStageList ((int)Mode.Wednesday);
 		//新しくデーター登録されたら
 		if(SaveData.instance.stageStarsData.wednesday.Count < 1){
 			for(int i=0; i < cStgList.Count;i++)
@@ -305,7 +304,7 @@ public class WorldManager : MonoBehaviour
 			}
 		}
 
-		cStgList = SaveData.instance.oRMAccess.GetStageList (7);
+		cStgList = SaveData.instance.oRMAccess.GetStageList ((int)Mode.Thursday);
 		//新しくデーター登録されたら
 		if(SaveData.instance.stageStarsData.thursday.Count < 1){
 			for(int i=0; i < cStgList.Count;i++)
@@ -314,7 +313,7 @@ public class WorldManager : MonoBehaviour
 			}
 		}
 
-		cStgList = SaveData.instance.oRMAccess.GetStageList (8);
+		cStgList = SaveData.instance.oRMAccess.GetStageList ((int)Mode.Friday);
 		//新しくデーター登録されたら
 		if(SaveData.instance.stageStarsData.friday.Count < 1){
 			for(int i=0; i < cStgList.Count;i++)
