@@ -118,7 +118,7 @@ public class EventWindow : MonoBehaviour
 
     private MainManager.AdList.Ad adFlag;
 
-    private static JsonOperation userStatusOperation;
+    private static JsonOperation eventScoreOperation;
 
     private JsonOperation operationCheckEvent;
 
@@ -397,14 +397,14 @@ public class EventWindow : MonoBehaviour
         {
             // The end time string must hold two-digit fields at offsets 0, 3 and 6; a shorter
             // string makes Substring throw.
-            int eventEndHour   = int.Parse(this.eventEndTime.Substring(0, 2));
-            int eventEndMine   = int.Parse(this.eventEndTime.Substring(3, 2));
-            int eventTimsUpSec = int.Parse(this.eventEndTime.Substring(6, 2));
+            int eventEndMonth = int.Parse(this.eventEndTime.Substring(0, 2));
+            int eventEndDay   = int.Parse(this.eventEndTime.Substring(3, 2));
+            int eventEndHour  = int.Parse(this.eventEndTime.Substring(6, 2));
 
-            DateTime eventEndDate = new DateTime(int.Parse(this.serverDateTime.dt_y), eventEndHour, eventEndMine);
+            DateTime eventEndDate = new DateTime(int.Parse(this.serverDateTime.dt_y), eventEndMonth, eventEndDay);
             TimeSpan subDate      = eventEndDate - date;
             int div               = subDate.Days;
-            int mshNum            = div * 24 + eventTimsUpSec - int.Parse(this.serverDateTime.dt_h);
+            int mshNum            = div * 24 + eventEndHour - int.Parse(this.serverDateTime.dt_h);
 
             string gomi = Global.country == "JP" ? "時間" : " hours left";
 
@@ -543,7 +543,7 @@ public class EventWindow : MonoBehaviour
     /// </summary>
     public static void SaveUserEventData(int starNum)
     {
-        userStatusOperation = JsonManager.Create(URL.InsertEventUserScore,
+        eventScoreOperation = JsonManager.Create(URL.InsertEventUserScore,
                                                                SaveUserEventDataSuccess,
                                                                "device_id", Global.deviceId,
                                                                "user_value01", "0",
@@ -553,7 +553,7 @@ public class EventWindow : MonoBehaviour
                                                                "user_value05", "0",
                                                                "login_datetime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")
                                                               );
-        userStatusOperation.Start();
+        eventScoreOperation.Start();
     }
 
     private static void SaveUserEventDataSuccess()
@@ -575,11 +575,11 @@ public class EventWindow : MonoBehaviour
             this.SetEventNon();
             return;
         }
-        EventRankingManager.EventInformation userStatusInfo = this.operationCheckEvent.GetJson<EventRankingManager.EventInformation>();
+        EventRankingManager.EventInformation eventInfo = this.operationCheckEvent.GetJson<EventRankingManager.EventInformation>();
         // The operation is dropped after its reply is read, so a later success call with this
         // field null would throw.
         this.operationCheckEvent = null;
-        if (userStatusInfo.EventInfoBean == null)
+        if (eventInfo.EventInfoBean == null)
         {
             this.SetEventNon();
             return;
@@ -587,12 +587,12 @@ public class EventWindow : MonoBehaviour
 
         // A non-positive eventId returns without calling SetEventNon, so the event row and
         // eventEndTime keep their current state.
-        if (userStatusInfo.EventInfoBean.eventId > 0)
+        if (eventInfo.EventInfoBean.eventId > 0)
         {
-            this.eventEndTime       = userStatusInfo.EventInfoBean.ttlEndDatetime;
-            this.eventStartTime     = userStatusInfo.EventInfoBean.ttlStartDatetime;
-            this.eventDispEndTime   = userStatusInfo.EventInfoBean.eventEndDatetime;
-            this.eventDispStartTime = userStatusInfo.EventInfoBean.eventStartDatetime;
+            this.eventEndTime       = eventInfo.EventInfoBean.ttlEndDatetime;
+            this.eventStartTime     = eventInfo.EventInfoBean.ttlStartDatetime;
+            this.eventDispEndTime   = eventInfo.EventInfoBean.eventEndDatetime;
+            this.eventDispStartTime = eventInfo.EventInfoBean.eventStartDatetime;
             this.LoadWebDateTime2();
         }
     }
@@ -661,27 +661,27 @@ public class EventWindow : MonoBehaviour
     /// </summary>
     private bool CheckEventBetween()
     {
-        int eventEndHour   = int.Parse(this.eventEndTime.Substring(0, 2));
-        int eventEndMine   = int.Parse(this.eventEndTime.Substring(3, 2));
-        int eventTimsUpSec = int.Parse(this.eventEndTime.Substring(6, 2));
+        int eventEndMonth = int.Parse(this.eventEndTime.Substring(0, 2));
+        int eventEndDay   = int.Parse(this.eventEndTime.Substring(3, 2));
+        int eventEndHour  = int.Parse(this.eventEndTime.Substring(6, 2));
 
-        int eventStartHour = int.Parse(this.eventStartTime.Substring(0, 2));
-        int eventStartMine = int.Parse(this.eventStartTime.Substring(3, 2));
-        int eventStartSec  = int.Parse(this.eventStartTime.Substring(6, 2));
+        int eventStartMonth = int.Parse(this.eventStartTime.Substring(0, 2));
+        int eventStartDay   = int.Parse(this.eventStartTime.Substring(3, 2));
+        int eventStartHour  = int.Parse(this.eventStartTime.Substring(6, 2));
 
-        DateTime eventEndDate = new DateTime(int.Parse(this.serverDateTime.dt_y), eventEndHour, eventEndMine);
-        DateTime eventStartDate = new DateTime(int.Parse(this.serverDateTime.dt_y), eventStartHour, eventStartMine);
+        DateTime eventEndDate = new DateTime(int.Parse(this.serverDateTime.dt_y), eventEndMonth, eventEndDay);
+        DateTime eventStartDate = new DateTime(int.Parse(this.serverDateTime.dt_y), eventStartMonth, eventStartDay);
         DateTime date = new DateTime(int.Parse(this.serverDateTime.dt_y), int.Parse(this.serverDateTime.dt_M), int.Parse(this.serverDateTime.dt_d));
 
         if (date >= eventStartDate && date <= eventEndDate)
         {
             // On a boundary day the hour decides: before the start hour the event is not yet open,
             // and from the end hour on it is closed.
-            if (eventStartHour == int.Parse(this.serverDateTime.dt_M) && eventStartMine == int.Parse(this.serverDateTime.dt_d) && eventStartSec > int.Parse(this.serverDateTime.dt_h))
+            if (eventStartMonth == int.Parse(this.serverDateTime.dt_M) && eventStartDay == int.Parse(this.serverDateTime.dt_d) && eventStartHour > int.Parse(this.serverDateTime.dt_h))
             {
                 return false;
             }
-            if (eventEndHour == int.Parse(this.serverDateTime.dt_M) && eventEndMine == int.Parse(this.serverDateTime.dt_d) && eventTimsUpSec <= int.Parse(this.serverDateTime.dt_h))
+            if (eventEndMonth == int.Parse(this.serverDateTime.dt_M) && eventEndDay == int.Parse(this.serverDateTime.dt_d) && eventEndHour <= int.Parse(this.serverDateTime.dt_h))
             {
                 return false;
             }
@@ -699,25 +699,25 @@ public class EventWindow : MonoBehaviour
     /// </summary>
     private bool CheckEventDispBetween()
     {
-        int eventDispEndHour   = int.Parse(eventDispEndTime.Substring(0, 2));
-        int eventDispEndMine   = int.Parse(eventDispEndTime.Substring(3, 2));
-        int eventDispTimsUpSec = int.Parse(eventDispEndTime.Substring(6, 2));
+        int eventDispEndMonth = int.Parse(eventDispEndTime.Substring(0, 2));
+        int eventDispEndDay   = int.Parse(eventDispEndTime.Substring(3, 2));
+        int eventDispEndHour  = int.Parse(eventDispEndTime.Substring(6, 2));
 
-        int eventDispStartHour = int.Parse(eventDispStartTime.Substring(0, 2));
-        int eventDispStartMine = int.Parse(eventDispStartTime.Substring(3, 2));
-        int eventDispStartSec  = int.Parse(eventDispStartTime.Substring(6, 2));
+        int eventDispStartMonth = int.Parse(eventDispStartTime.Substring(0, 2));
+        int eventDispStartDay   = int.Parse(eventDispStartTime.Substring(3, 2));
+        int eventDispStartHour  = int.Parse(eventDispStartTime.Substring(6, 2));
 
-        DateTime eventDispEndDate = new DateTime(int.Parse(this.serverDateTime.dt_y), eventDispEndHour, eventDispEndMine);
-        DateTime eventDispStartDate = new DateTime(int.Parse(this.serverDateTime.dt_y), eventDispStartHour, eventDispStartMine);
+        DateTime eventDispEndDate = new DateTime(int.Parse(this.serverDateTime.dt_y), eventDispEndMonth, eventDispEndDay);
+        DateTime eventDispStartDate = new DateTime(int.Parse(this.serverDateTime.dt_y), eventDispStartMonth, eventDispStartDay);
         DateTime date = new DateTime(int.Parse(this.serverDateTime.dt_y), int.Parse(this.serverDateTime.dt_M), int.Parse(this.serverDateTime.dt_d));
 
         if (date >= eventDispStartDate && date <= eventDispEndDate)
         {
-            if (eventDispStartHour == int.Parse(this.serverDateTime.dt_M) && eventDispStartMine == int.Parse(this.serverDateTime.dt_d) && eventDispStartSec > int.Parse(this.serverDateTime.dt_h))
+            if (eventDispStartMonth == int.Parse(this.serverDateTime.dt_M) && eventDispStartDay == int.Parse(this.serverDateTime.dt_d) && eventDispStartHour > int.Parse(this.serverDateTime.dt_h))
             {
                 return false;
             }
-            if (eventDispEndHour == int.Parse(this.serverDateTime.dt_M) && eventDispEndMine == int.Parse(this.serverDateTime.dt_d) && eventDispTimsUpSec <= int.Parse(this.serverDateTime.dt_h))
+            if (eventDispEndMonth == int.Parse(this.serverDateTime.dt_M) && eventDispEndDay == int.Parse(this.serverDateTime.dt_d) && eventDispEndHour <= int.Parse(this.serverDateTime.dt_h))
             {
                 return false;
             }

@@ -22,14 +22,14 @@ public class GiftIndex : MonoBehaviour {
 	ObveZa.MonoBehaviour.WWW.Json.JsonOperation jsonOperation;
 
 	void Start () {
-		UILabel textLabel = null;
+		UILabel buttonLabel = null;
 
 		if(getButton != null) {
-			textLabel = getButton.GetComponentInChildren<UILabel>();
+			buttonLabel = getButton.GetComponentInChildren<UILabel>();
 		}
 
-		if(textLabel != null) {
-			textLabel.text = (Global.country == "JP") ? "受け取る" : "Get";
+		if(buttonLabel != null) {
+			buttonLabel.text = (Global.country == "JP") ? "受け取る" : "Get";
 		}
 	}
 	void Update () {

@@ -44,14 +44,14 @@ public class ModeSelectManager : MonoBehaviour {
 		window.gameObject.SetActive (false);
 
 		//AppAdの表示条件を確認
-		var DataBasePercent = MainManager.instance.GetAdFlag(15);
-		bool appFlag = ObveZa.Android.UserDataManager.GetCountry() == "JP" && DataBasePercent != null && !(DataBasePercent.percentage < Random.Range(0, 100));
+		var adFlag = MainManager.instance.GetAdFlag(15);
+		bool appFlag = ObveZa.Android.UserDataManager.GetCountry() == "JP" && adFlag != null && !(adFlag.percentage < Random.Range(0, 100));
 		if(appFlag){
 			GameFeatManager.instance.VisibleIconAd ();
 		}
 
-		DataBasePercent = MainManager.instance.GetAdFlag(16);
-		bool targetFlag = ObveZa.Android.UserDataManager.GetCountry() == "JP" && DataBasePercent != null && !(DataBasePercent.percentage < Random.Range(0, 100));
+		adFlag = MainManager.instance.GetAdFlag(16);
+		bool targetFlag = ObveZa.Android.UserDataManager.GetCountry() == "JP" && adFlag != null && !(adFlag.percentage < Random.Range(0, 100));
 		//独自の広告を表示
 		if(targetFlag){
 			gameFeatTarget.gameObject.SetActive (true);

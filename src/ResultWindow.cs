@@ -138,14 +138,14 @@ public class ResultWindow : MonoBehaviour {
 		} else {
 			// With no server flag 5, the interstitial chance is fixed at 25 in 100. Percentage is
 			// 0, so the exchanger branch never shows.
-			int index = 25;
+			int adPercentage = 25;
 			int percentage = 0;
 			if (DontDestroySingleton<InterstitialAdManager> .Instance != null ){
 				int per = Random.Range(0,100) ;
-				if (per < index ){
+				if (per < adPercentage ){
 					DontDestroySingleton<InterstitialAdManager>.Instance.AutoShowCreate();
 				} else {
-					per = Random.Range (0, 100 - index)  ;
+					per = Random.Range (0, 100 - adPercentage)  ;
 					if (per < percentage) {
 						ExchangerPluginAndroid.ShowFullScreen (false, false);
 					} 

@@ -659,16 +659,16 @@ public class StageSelectManager : MonoBehaviour
                 {
                     for (int k = 0; k < BonusStageIcons.Count; k++)
                     {
-                        // World 1 bonus icons are numbered from eventUnlockStage (15). Only
+                        // World 1 bonus icons are numbered from 15. Only
                         // positions that exist in BonusStageStage get an icon, so i = 1, k = 1
                         // gives "018" and needs index 17 to exist.
-                        if (i * 2 + k + eventUnlockStage - 1 < BonusStageIcon.BonusStageStage.Length)
+                        if (i * 2 + k + 15 - 1 < BonusStageIcon.BonusStageStage.Length)
                         {
                             BonusStageIcon obj = (Instantiate(BonusStageIcons[k].gameObject) as GameObject).GetComponent<BonusStageIcon>();
                             obj.transform.parent = BonusStageIcons[k].transform.parent;
                             obj.transform.localScale = BonusStageIcons[k].transform.localScale;
                             obj.transform.localPosition = BonusStageIcons[k].transform.localPosition + ((Vector3.up * i) * copyOffsetY);
-                            obj.name = (i * 2 + k + eventUnlockStage).ToString("000");
+                            obj.name = (i * 2 + k + 15).ToString("000");
                             obj.Init();
                             BonusStageIconsAll.Add(obj);
                         }
@@ -682,7 +682,7 @@ public class StageSelectManager : MonoBehaviour
                     for (int k = 0; k < BonusStageIcons.Count; k++)
                     {
                         // World 2 bonus icons are numbered from 19 with the same bounds check,
-                        // giving "019" to "022" at most.
+                        // giving "019" to "021" at most.
                         if (i * 2 + k + 19 - 1 < BonusStageIcon.BonusStageStage.Length)
                         {
                             BonusStageIcon obj = (Instantiate(BonusStageIcons[k].gameObject) as GameObject).GetComponent<BonusStageIcon>();
@@ -1783,8 +1783,7 @@ public class StageSelectManager : MonoBehaviour
     /// </summary>
 	private void CheckLife()
 	{
-		// The ad slot id is the value of UNLOCK_RAINBOW_BLOCK, 20.
-		adFlag = MainManager.instance.GetAdFlag(UNLOCK_RAINBOW_BLOCK );
+		adFlag = MainManager.instance.GetAdFlag(20);
         // Random.Range(0, 100) returns 0–99. With the <= test, a percentage p shows the window
         // with chance (p + 1)/100, and 99 or more always shows it.
         if (SaveData.instance.data.chancePoint <= 0 && adFlag != null && UnityEngine.Random.Range(0, 100) <= adFlag.percentage)
@@ -1805,7 +1804,7 @@ public class StageSelectManager : MonoBehaviour
     {
         bool isJapan = (ObveZa.Android.UserDataManager.GetCountry().ToLower() == "jp");
 
-        MainManager.AdList.Ad adFlag = MainManager.instance.GetAdFlag(UNLOCK_RAINBOW_BLOCK);
+        MainManager.AdList.Ad adFlag = MainManager.instance.GetAdFlag(20);
         // ライフ献上パターンでは出さない
         if (adFlag != null && UnityEngine.Random.Range(0, 100) <= adFlag.percentage)
         {

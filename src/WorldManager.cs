@@ -48,67 +48,67 @@ public class WorldManager : MonoBehaviour
 	/// </summary>
 	public static int getStageStarsNum()
 	{
-		int stageCount = 0;
+		int starCount = 0;
 		switch(worldMode){
 			case WorldManager.Mode.Normal:
 				for(int i =0; i < SaveData.instance.data.stageStars.Count;i++)
 				{
-					stageCount += SaveData.instance.data.stageStars[i];
+					starCount += SaveData.instance.data.stageStars[i];
 				}
 				break;
 			case WorldManager.Mode.Difficult:
 				for(int i =0; i < SaveData.instance.stageStarsData.difficult.Count;i++)
 				{
-					stageCount += SaveData.instance.stageStarsData.difficult[i];
+					starCount += SaveData.instance.stageStarsData.difficult[i];
 				}
 				break;
 			case WorldManager.Mode.Saturday_Sunday:
 				for(int i =0; i < SaveData.instance.stageStarsData.saturday_sunday.Count;i++)
 				{
-					stageCount += SaveData.instance.stageStarsData.saturday_sunday[i];
+					starCount += SaveData.instance.stageStarsData.saturday_sunday[i];
 				}
 				break;
 			case WorldManager.Mode.Monday:
 				for(int i =0; i < SaveData.instance.stageStarsData.monday.Count;i++)
 				{
-					stageCount += SaveData.instance.stageStarsData.monday[i];
+					starCount += SaveData.instance.stageStarsData.monday[i];
 				}
 				break;
 			case WorldManager.Mode.Tuesday:
 				for(int i =0; i < SaveData.instance.stageStarsData.tuesday.Count;i++)
 				{
-					stageCount += SaveData.instance.stageStarsData.tuesday[i];
+					starCount += SaveData.instance.stageStarsData.tuesday[i];
 				}
 				break;
 			case WorldManager.Mode.Wednesday:
 				for(int i =0; i < SaveData.instance.stageStarsData.wednesday.Count;i++)
 				{
-					stageCount += SaveData.instance.stageStarsData.wednesday[i];
+					starCount += SaveData.instance.stageStarsData.wednesday[i];
 				}
 				break;
 			case WorldManager.Mode.Thursday:
 				for(int i =0; i < SaveData.instance.stageStarsData.thursday.Count;i++)
 				{
-					stageCount += SaveData.instance.stageStarsData.thursday[i];
+					starCount += SaveData.instance.stageStarsData.thursday[i];
 				}
 				break;
 			case WorldManager.Mode.Friday:
 				for(int i =0; i < SaveData.instance.stageStarsData.friday.Count;i++)
 				{
-					stageCount += SaveData.instance.stageStarsData.friday[i];
+					starCount += SaveData.instance.stageStarsData.friday[i];
 				}
 				break;
 			case WorldManager.Mode.Event1:
 				for(int i =0; i < SaveData.instance.stageStarsData.eventStage1.Count;i++)
 				{
-					stageCount += SaveData.instance.stageStarsData.eventStage1[i];
+					starCount += SaveData.instance.stageStarsData.eventStage1[i];
 				}
 				break;
 			default:
-				stageCount = -1;
+				starCount = -1;
 				break;
 		}
-		return stageCount;
+		return starCount;
 	}
 
 	/// <summary>
@@ -116,53 +116,53 @@ public class WorldManager : MonoBehaviour
 	/// </summary>
 	public static int getStageStarsNumAll()
 	{
-		int stageCount = 0;
+		int starCount = 0;
 		for(int i =0; i < SaveData.instance.data.stageStars.Count;i++)
 		{
-			stageCount += SaveData.instance.data.stageStars[i];
+			starCount += SaveData.instance.data.stageStars[i];
 		}
 		
 		for(int i =0; i < SaveData.instance.stageStarsData.difficult.Count;i++)
 		{
-			stageCount += SaveData.instance.stageStarsData.difficult[i];
+			starCount += SaveData.instance.stageStarsData.difficult[i];
 		}
 		
 		for(int i =0; i < SaveData.instance.stageStarsData.saturday_sunday.Count;i++)
 		{
-			stageCount += SaveData.instance.stageStarsData.saturday_sunday[i];
+			starCount += SaveData.instance.stageStarsData.saturday_sunday[i];
 		}
 		
 		for(int i =0; i < SaveData.instance.stageStarsData.monday.Count;i++)
 		{
-			stageCount += SaveData.instance.stageStarsData.monday[i];
+			starCount += SaveData.instance.stageStarsData.monday[i];
 		}
 		
 		for(int i =0; i < SaveData.instance.stageStarsData.tuesday.Count;i++)
 		{
-			stageCount += SaveData.instance.stageStarsData.tuesday[i];
+			starCount += SaveData.instance.stageStarsData.tuesday[i];
 		}
 		
 		for(int i =0; i < SaveData.instance.stageStarsData.wednesday.Count;i++)
 		{
-			stageCount += SaveData.instance.stageStarsData.wednesday[i];
+			starCount += SaveData.instance.stageStarsData.wednesday[i];
 		}
 		
 		for(int i =0; i < SaveData.instance.stageStarsData.thursday.Count;i++)
 		{
-			stageCount += SaveData.instance.stageStarsData.thursday[i];
+			starCount += SaveData.instance.stageStarsData.thursday[i];
 		}
 		
 		for(int i =0; i < SaveData.instance.stageStarsData.friday.Count;i++)
 		{
-			stageCount += SaveData.instance.stageStarsData.friday[i];
+			starCount += SaveData.instance.stageStarsData.friday[i];
 		}
 		
 		for(int i =0; i < SaveData.instance.stageStarsData.eventStage1.Count;i++)
 		{
-			stageCount += SaveData.instance.stageStarsData.eventStage1[i];
+			starCount += SaveData.instance.stageStarsData.eventStage1[i];
 		}
 		
-		return stageCount;
+		return starCount;
 	}
 	
 	/// <summary>
