@@ -3,8 +3,6 @@ using SimpleSQL;
 
 public class DBManagerBasic : MonoBehaviour {
 
-	public DBManagerBasic() {}
-
     /// <summary>
     /// Static flag keeps only the first instance across scene loads; later copies destroy
     /// themselves.

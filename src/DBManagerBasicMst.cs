@@ -2,8 +2,6 @@ using UnityEngine;
 
 public class DBManagerBasicMst : MonoBehaviour {
 	
-	public DBManagerBasicMst() {}
-
     /// <summary>
     /// Only the first instance survives scene loads; any later copy destroys itself.
     /// </summary>

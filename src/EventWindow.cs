@@ -38,8 +38,8 @@ public class EventWindow : MonoBehaviour
     private const float buttonHeight = 80f;
 
     /// <summary>
-    /// Cap on how many extra rows widen the clip area in UpdateButtonLayout; beyond it the list
-    /// scrolls instead of growing.
+    /// Extra rows from which the clip area in UpdateButtonLayout stops growing: at most one fewer
+    /// extra rows widen it, and beyond that the list scrolls instead of growing.
     /// </summary>
     private const int buttonClippingButtonCount = 4;
 
@@ -477,7 +477,7 @@ public class EventWindow : MonoBehaviour
     }
 
     /// <summary>
-    /// Ups the date button layout.
+    /// Updates the button layout.
     /// </summary>
     private void UpdateButtonLayout()
     {

@@ -258,7 +258,7 @@ public class Tutorial : MonoBehaviour
 												blockManager.blocks [y, x].sprite.depth = 21;
 									
 												// The bounds checks keep neighbours inside the grid.
-												// An enemy at x = 0 gets only its right neighbour
+												// An enemy at x = 0 gets no left neighbour
 												// raised.
 												if (y < blockManager.blockTotalY - 1) {
 														blockManager.blocks [y + 1, x].sprite.depth = 21;
