@@ -403,26 +403,26 @@ public class EventWindow : MonoBehaviour
 
             DateTime eventEndDate = new DateTime(int.Parse(this.serverDateTime.dt_y), eventEndMonth, eventEndDay);
             TimeSpan subDate      = eventEndDate - date;
-            int div               = subDate.Days;
-            int mshNum            = div * 24 + eventEndHour - int.Parse(this.serverDateTime.dt_h);
+            int daysLeft          = subDate.Days;
+            int timeLeft          = daysLeft * 24 + eventEndHour - int.Parse(this.serverDateTime.dt_h);
 
-            string gomi = Global.country == "JP" ? "時間" : " hours left";
+            string unitText = Global.country == "JP" ? "時間" : " hours left";
 
             // From 24 hours on, the label switches to whole days and shows the day difference
             // instead of hours.
-            if (mshNum >= 24)
+            if (timeLeft >= 24)
             {
-                gomi   = Global.country == "JP" ? "日" : " days left";
-                mshNum = div;
+                unitText = Global.country == "JP" ? "日" : " days left";
+                timeLeft = daysLeft;
             }
 
             if (Global.country == "JP")
             {
-                this.event1Button.transform.FindChild("Date").GetComponent<UILabel>().text = "残り" + mshNum + gomi;
+                this.event1Button.transform.FindChild("Date").GetComponent<UILabel>().text = "残り" + timeLeft + unitText;
             }
             else
             {
-                this.event1Button.transform.FindChild("Date").GetComponent<UILabel>().text = mshNum + gomi;
+                this.event1Button.transform.FindChild("Date").GetComponent<UILabel>().text = timeLeft + unitText;
             }
 
             this.event1Button.transform.FindChild("Icon").GetComponent<UISprite>().spriteName = "frame_9_2";

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
-using ObveZa;
+using ObveZa.Android.Ad;
+using ObveZa.MonoBehaviour.Singleton;
 using UnityEngine;
 
 /// <summary>
@@ -165,21 +166,21 @@ public class GameManager : MonoBehaviour
         MainManager.AdList.Ad ad = MainManager.instance.GetAdFlag(6);
         if (ad != null)
         {
-            if (ObveZa.MonoBehaviour.Singleton.DontDestroySingleton<ObveZa.Android.Ad.InterstitialAdManager>.Instance != null &&
+            if (DontDestroySingleton<InterstitialAdManager>.Instance != null &&
                (UnityEngine.Random.Range(0, 100) < ad.percentage)
                )
             {
-                ObveZa.MonoBehaviour.Singleton.DontDestroySingleton<ObveZa.Android.Ad.InterstitialAdManager>.Instance.AutoShowCreate();
+                DontDestroySingleton<InterstitialAdManager>.Instance.AutoShowCreate();
             }
         }
         else
         {
             // With no flag the chance is 0, so no ad is shown.
             int percentage = 0;
-            if (ObveZa.MonoBehaviour.Singleton.DontDestroySingleton<ObveZa.Android.Ad.InterstitialAdManager>.Instance != null &&
+            if (DontDestroySingleton<InterstitialAdManager>.Instance != null &&
                 UnityEngine.Random.Range(0, 100) < percentage)
             {
-                ObveZa.MonoBehaviour.Singleton.DontDestroySingleton<ObveZa.Android.Ad.InterstitialAdManager>.Instance.AutoShowCreate();
+                DontDestroySingleton<InterstitialAdManager>.Instance.AutoShowCreate();
             }
         }
     }

@@ -154,7 +154,7 @@ public class LoginBonus : MonoBehaviour {
 
 
 		int Count = 0;
-		int ContinuePosition = items.Count / bonusTotalY;
+		int bonusTotalX = items.Count / bonusTotalY;
 		particleFlag = false;
 
 		if(continueFlag == 1){
@@ -182,16 +182,16 @@ public class LoginBonus : MonoBehaviour {
 
 		for(int y = 0; y < bonusTotalY; y++){
 
-			for (int x = 0;x < ContinuePosition ; x++) {
+			for (int x = 0;x < bonusTotalX ; x++) {
 
 				bonusList.Add((GameObject)Instantiate(bonusBase));
 
-				Count = x + y * ContinuePosition;
+				Count = x + y * bonusTotalX;
 
 				pos = Vector3.zero;
 
 				//プレファブ生成の親と子の座標を計算
-				pos.x = (float)(offsetPos.x * (x - System.Math.Floor(ContinuePosition/2.0f))) + bonusBase.transform.localPosition.x;
+				pos.x = (float)(offsetPos.x * (x - System.Math.Floor(bonusTotalX/2.0f))) + bonusBase.transform.localPosition.x;
 				pos.y = (float)(offsetPos.y * -(y - System.Math.Floor(bonusTotalY / 2.0f))) + bonusBase.transform.localPosition.y;
 				pos.z = offsetPos.z;
 
