@@ -38,8 +38,8 @@ public class EventWindow : MonoBehaviour
     private const float buttonHeight = 80f;
 
     /// <summary>
-    /// Extra rows from which the clip area in UpdateButtonLayout stops growing: at most one fewer
-    /// extra rows widen it, and beyond that the list scrolls instead of growing.
+    /// In UpdateButtonLayout the clip area grows by one row per extra button, up to one less than
+    /// this count; longer lists scroll instead of growing.
     /// </summary>
     private const int buttonClippingButtonCount = 4;
 

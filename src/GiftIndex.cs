@@ -106,8 +106,8 @@ public class GiftIndex : MonoBehaviour {
 
 		jsonOperation = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create(
 			ObveZa.MonoBehaviour.WWW.Json.URL.RequestPresentItem,
-				"device_id", Global.deviceId,
-				"present_id", id.ToString()
+			"device_id", Global.deviceId,
+			"present_id", id.ToString()
 		);
 		jsonOperation.Start();
 	}

@@ -65,7 +65,7 @@ public class GiftWindow : MonoBehaviour
 
 		jsonOperation = JsonManager.Create(URL.RequestPresentList,
 			GetListSuccess,
-				"device_id", Global.deviceId
+			"device_id", Global.deviceId
 		);
 		jsonOperation.Start();
 	}
@@ -116,7 +116,7 @@ public class GiftWindow : MonoBehaviour
 
 		jsonOperation = JsonManager.Create(URL.RequestPresentHistory,
 			GetHistorySuccess,
-				"device_id", Global.deviceId
+			"device_id", Global.deviceId
 		);
 		jsonOperation.Start();
 	}

@@ -85,10 +85,10 @@ public class LoginBonus : MonoBehaviour {
 		loginBonusOperation = JsonManager.Create(URL.UtilFlags,
 		                                         LoginBonusFlagSuccess,
 		                                         LoginBonusFlaggFailure,
-			"device_id",
-			Global.deviceId,
-			"country_code",
-			Global.country.ToLower()
+		                                         "device_id",
+		                                         Global.deviceId,
+		                                         "country_code",
+		                                         Global.country.ToLower()
 		);
 		loginBonusOperation.Start();
 	}

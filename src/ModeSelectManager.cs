@@ -126,8 +126,8 @@ public class ModeSelectManager : MonoBehaviour {
 		operation = JsonManager.Create(URL.SendUserInvitation,
 		                               SendResistered_idFinish,
 		                               SendResistered_idFaild,
-			"device_id", Global.deviceId,
-			"resistered_id", inputResistered_id.text
+		                               "device_id", Global.deviceId,
+		                               "resistered_id", inputResistered_id.text
 		);
 		operation.Start();
 	}

@@ -1720,8 +1720,8 @@ public class StageSelectManager : MonoBehaviour
         ObveZa.MonoBehaviour.WWW.Json.JsonOperation operation = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create(
                         ObveZa.MonoBehaviour.WWW.Json.URL.UpdateUserStatus,
                         SaveUserStatusFinish,
-                                "device_id", Global.deviceId,
-                                "icon_id", SaveData.instance.data.iconId.ToString());
+                        "device_id", Global.deviceId,
+                        "icon_id", SaveData.instance.data.iconId.ToString());
         operation.Start();
     }
 
